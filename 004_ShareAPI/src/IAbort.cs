@@ -1,0 +1,10 @@
+namespace ShareAPI
+{
+    /// <summary>
+    /// Polled by long operations to learn whether to stop.
+    /// </summary>
+    public interface IAbort
+    {
+        bool IsAbort();
+    }
+}

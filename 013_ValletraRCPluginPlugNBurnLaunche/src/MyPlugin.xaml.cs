@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using Valletra.Valletra.RCPlugin.HostServices;
+using Valletra.PluginFramework;
+using Valletra.Framework.Commands;
+
+namespace Valletra.RCPlugin.PlugNBurnLauncher
+{
+    public partial class MyPlugin : Valletra.PluginFramework.Plugin
+    {
+        /// <summary>
+        /// Instantiated by the host plugin framework; constructor only loads the XAML layout.
+        /// </summary>
+        public MyPlugin()
+        {
+            // Loads the layout from MyPlugin.xaml, which declares no content.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Valletra.RCPlugin.RxLabelCreatorDataLauncher
+{
+    /// <summary>
+    /// MyPlugin
+    /// </summary>
+    public partial class MyPlugin : Valletra.PluginFramework.Plugin
+    {		
+		/// <summary>
+        /// Constructor
+        /// </summary>
+        public MyPlugin()
+        {
+            // Loads the markup-defined plugin contents; without this call the plugin stays empty.
+            InitializeComponent();
+        }
+    }
+}
