@@ -4,7 +4,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.Web;
 
-using UploadToFacebook;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Controls;
@@ -12,12 +11,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
 
-using GPlusOAuth.Utils;
-using Google.GData.Photos;
 using Google.GData.Client;
-using GPlusOAuth.ViewModel;
 using System.Runtime.InteropServices;
-using ShareAPI.Utils;
 
 namespace ShareAPI
 {
@@ -88,8 +83,8 @@ namespace ShareAPI
         #region - Public Methods -
 
         /// <summary>
-        /// Returns true whenever the dialog closes with true, even if the page title holds no code
-        /// or the code exchange fails.
+        /// Returns true once the dialog closed with true and an account holds the signed-in user;
+        /// a failed code exchange leaves the account unset.
         /// </summary>
         public bool Login()
         {
@@ -120,7 +115,7 @@ namespace ShareAPI
                     NormalAuth(authCode);
                 }
 
-                return result.Value;
+                return CurrentPicasaAccount != null;
             }
 
             return false;

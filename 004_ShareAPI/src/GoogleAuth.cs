@@ -24,7 +24,7 @@ namespace ShareAPI
             ClientLogin
         }
 
-        private static readonly string SERVER_LOGIN_URL = "https://www.google.com/accounts/ClientLogin";
+        private static readonly string SERVER_LOGIN_URL = Util.AppConfig.GetConfig("googleClientLoginUrl", "https://www.google.com/accounts/ClientLogin");
         private GoogleAuth.eAuthType AuthType;
         private string oauth2_dialog_url;
         private string oauth2_url;

@@ -384,7 +384,7 @@ namespace ShareAPI
 			HttpWebResponse response = null;
 			do
 			{
-				HttpWebRequestEx httpRequest = HttpWebRequestEx.Create(new Uri("https://picasaweb.google.com/data/feed/api/user/default"));
+				HttpWebRequestEx httpRequest = HttpWebRequestEx.Create(new Uri(PicasawebService.PICASA_SERVER + "user/default"));
 				httpRequest.Method = "POST";
 				httpRequest.Timeout = this.RequestTimeOut;
 				this.AddAuthorizationHeader(httpRequest.Headers);
@@ -539,7 +539,7 @@ namespace ShareAPI
 
 			if (callback != null)
 			{
-				callback(true);
+				callback(error == null);
 			}
 		}
 
@@ -837,16 +837,16 @@ namespace ShareAPI
 
 		public delegate bool UploadCallback(int CompleteSize, int TotalSize);
 		public delegate void UploadDone(bool success);
-		private static readonly string PICASA_SERVER = "https://picasaweb.google.com/data/feed/api/";
-		private static readonly string PICASA_USER_URL = "https://picasaweb.google.com/data/entry/api/user/default";
+		private static readonly string PICASA_SERVER = Util.AppConfig.GetConfig("picasaServer", "https://picasaweb.google.com/data/feed/api/");
+		private static readonly string PICASA_USER_URL = Util.AppConfig.GetConfig("picasaUserUrl", "https://picasaweb.google.com/data/entry/api/user/default");
 		/// <summary>
 		/// The field selectors are URL-encoded once here so generateQueryString can append them as
 		/// they are.
 		/// </summary>
 		private static readonly string ALBUM_FIELDS = HttpUtility.UrlEncode("entry(@gd:etag,title,updated,gphoto:id,gphoto:numphotos,media:group(media:thumbnail))");
 		private static readonly string PHOTO_FIELDS = HttpUtility.UrlEncode("entry(updated,title,gphoto:id,gphoto:size,gphoto:width,gphoto:height,gphoto:originalvideo,media:group(media:content,media:thumbnail))");
-		private static readonly string PICASA_OAUTH2_DIALOG_URL = "https://accounts.google.com/o/oauth2/auth?client_id=YOUR_CLIENT_ID.apps.googleusercontent.com&redirect_uri=urn:ietf:wg:oauth:2.0:oob&scope=http://picasaweb.google.com/data/&response_type=code";
-		private static readonly string PICASA_OAUTH2_URL = "https://accounts.google.com/o/oauth2/token";
+		private static readonly string PICASA_OAUTH2_DIALOG_URL = Util.AppConfig.GetConfig("googleOAuthDialogUrl", "https://accounts.google.com/o/oauth2/auth?client_id=YOUR_CLIENT_ID.apps.googleusercontent.com&redirect_uri=urn:ietf:wg:oauth:2.0:oob&scope=http://picasaweb.google.com/data/&response_type=code");
+		private static readonly string PICASA_OAUTH2_URL = Util.AppConfig.GetConfig("googleOAuthTokenUrl", "https://accounts.google.com/o/oauth2/token");
 		private static readonly string CLIENT_ID = "YOUR_CLIENT_ID.apps.googleusercontent.com";
 		private static readonly string CLIENT_SECRET = "YOUR_CLIENT_SECRET";
 		private static readonly string PICASA_SERVICE_NAME = "lh2";

@@ -37,7 +37,7 @@ namespace ShareAPI
             {
                 gList = new List<Category>();
                 List<Category> list = gList;
-                string url = "http://gdata.youtube.com/schemas/2007/categories.cat";
+                string url = Util.AppConfig.GetConfig("youtubeCategoriesUrl", "http://gdata.youtube.com/schemas/2007/categories.cat");
                 // The build language comes first; the UI culture is only used when it maps to
                 // nothing, and with no language the hl parameter is left off.
                 string lang = Utils.TranslateLangToCulture(Utils.BuildLang);

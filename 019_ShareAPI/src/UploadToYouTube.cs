@@ -66,7 +66,7 @@ namespace ShareAPI
                 throw new ArgumentNullException("user");
             }
 
-            Uri url = new Uri("https://gdata.youtube.com/feeds/api/users/default");
+            Uri url = new Uri(Util.AppConfig.GetConfig("youtubeUserUrl", "https://gdata.youtube.com/feeds/api/users/default"));
             HttpWebResponse response = null;
             try
             {
@@ -104,7 +104,7 @@ namespace ShareAPI
                 throw new ArgumentNullException("password");
             }
 
-            Uri url = new Uri("https://www.google.com/accounts/ClientLogin");
+            Uri url = new Uri(Util.AppConfig.GetConfig("googleClientLoginUrl", "https://www.google.com/accounts/ClientLogin"));
             // Each field is URL-encoded because the body is form-urlencoded; a "&" in the password
             // would otherwise split the fields.
             String credentials = String.Format("Email={0}&Passwd={1}&service=youtube&source={2}",
@@ -405,7 +405,7 @@ namespace ShareAPI
             newVideo.MediaSource = new MediaFileSource(file, mediaType);
 
             // This link makes the resumable uploader start a session at the upload endpoint.
-            AtomLink link = new AtomLink("https://uploads.gdata.youtube.com/resumable/feeds/api/users/default/uploads");
+            AtomLink link = new AtomLink(Util.AppConfig.GetConfig("youtubeUploadUrl", "https://uploads.gdata.youtube.com/resumable/feeds/api/users/default/uploads"));
             link.Rel = ResumableUploader.CreateMediaRelation;
             newVideo.YouTubeEntry.Links.Add(link);
 
@@ -506,11 +506,10 @@ namespace ShareAPI
                 }
             }
 
-            // Errors still report "Upload completed"; only cancel skips Complete and leaves
-            // logging on.
+            // An error reports "Upload fail"; only cancel skips Complete and leaves logging on.
             if (e == null || !e.Cancelled)
             {
-                Complete("Upload completed");
+                Complete(e != null && e.Error != null ? "Upload fail" : "Upload completed");
 
                 LogHelper.Inst().WriteLine("Upload completed");
                 if (Settings.CurSettings.EnableLog)

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 
-namespace ShareAPI.Utils
+namespace ShareAPI
 {
     /// <summary>
     /// Deletes entries from the WinINet cookie cache whose URL contains a given substring.

@@ -27,7 +27,20 @@ namespace ShareAPI
         /// <summary>
         /// Exceed the max length number
         /// </summary>
-        ExceedMaxLength
+        ExceedMaxLength,
+        /// <summary>
+        /// Started; the outcome is reported later through the complete callback
+        /// </summary>
+        UPLOADING,
+        /// <summary>
+        /// The local file to upload is missing
+        /// </summary>
+        LocalFileNotExist,
+        // Names the other parts use for the values above.
+        OK = Success, UPLOAD_OK = Success, ERR_NONE = Success,
+        UPLOAD_FAIL = Fail, ERR_LIMITTED = Fail,
+        FILESIZETOOBIG = ExceedMaxSize, FILE_TOO_BIG = ExceedMaxSize, VideoTooBig = ExceedMaxSize, ERR_SERVERFILESIZELIMIT = ExceedMaxSize,
+        VideoTooLong = ExceedMaxLength, ERR_OUTOFRANGE = ExceedMaxLength
     }
 
     /// <summary>

@@ -634,7 +634,7 @@ namespace ShareAPI
                 case FileType.flv:
                 case FileType.m4v:
                 case FileType.mkv:
-                case FileType._mov:
+                case FileType.mov:
                 case FileType.mp4:
                 case FileType.mpe:
                 case FileType.mpeg:
@@ -692,7 +692,7 @@ namespace ShareAPI
                     fileType = FileType.mkv;
                     break;
                 case ".mov":
-                    fileType = FileType._mov;
+                    fileType = FileType.mov;
                     break;
                 case ".mp4":
                     fileType = FileType.mp4;

@@ -7,10 +7,10 @@ namespace Util
     public class AppConfig
     {
         /// <summary>
-        /// AppSettings is read once, when the type is first used. Later reads and writes all go
-        /// through this one collection.
+        /// AppSettings is copied once, when the type is first used. Later reads and writes all go
+        /// through this one copy (AppSettings itself is read-only).
         /// </summary>
-        static NameValueCollection mConfig = ConfigurationSettings.AppSettings;
+        static NameValueCollection mConfig = new NameValueCollection(ConfigurationSettings.AppSettings);
 
         /// <summary>
         /// Get Config value by key
