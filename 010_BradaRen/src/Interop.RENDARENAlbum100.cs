@@ -51,7 +51,9 @@ namespace BradaRen
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
-        public void add_ThumbnailZoomChanged(ICPSAlbumOptionsEvents_ThumbnailZoomChangedEventHandler value)
+        public event ICPSAlbumOptionsEvents_ThumbnailZoomChangedEventHandler ThumbnailZoomChanged
+        {
+        add
         {
             // Locking on this serializes add and remove on the shared list and connection point.
             System.Threading.Monitor.Enter(this);
@@ -75,7 +77,7 @@ namespace BradaRen
             }
         }
 
-        public void remove_ThumbnailZoomChanged(ICPSAlbumOptionsEvents_ThumbnailZoomChangedEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -112,6 +114,7 @@ namespace BradaRen
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         public ICPSAlbumOptionsEvents_EventProvider(object container)
         {
@@ -120,9 +123,36 @@ namespace BradaRen
 
         public void Dispose()
         {
-            // Runs Finalize now. SuppressFinalize then stops the GC from running it again.
-            this.Finalize();
+            // Runs the finalizer's release now. SuppressFinalize then stops the GC from running it again.
+            this.ReleaseSinks();
             System.GC.SuppressFinalize(this);
+        }
+
+        ~ICPSAlbumOptionsEvents_EventProvider()
+        {
+            this.ReleaseSinks();
+        }
+
+        private void ReleaseSinks()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (ICPSAlbumOptionsEvents_SinkHelper h in this.m_aEventSinkHelpers)
+                        this.m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                }
+            }
+            catch (System.Exception)
+            {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
         }
     }
 }

@@ -63,7 +63,9 @@ namespace BradaRen
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
-        public void add_OnPlay(ICPSSoundDeviceEvents_OnPlayEventHandler value)
+        public event ICPSSoundDeviceEvents_OnPlayEventHandler OnPlay
+        {
+        add
         {
             // Locking on this serializes all four add and remove methods on the shared list and
             // connection point.
@@ -89,7 +91,7 @@ namespace BradaRen
             }
         }
 
-        public void remove_OnPlay(ICPSSoundDeviceEvents_OnPlayEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -128,8 +130,11 @@ namespace BradaRen
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
-        public void add_OnStop(ICPSSoundDeviceEvents_OnStopEventHandler value)
+        public event ICPSSoundDeviceEvents_OnStopEventHandler OnStop
+        {
+        add
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -151,7 +156,7 @@ namespace BradaRen
             }
         }
 
-        public void remove_OnStop(ICPSSoundDeviceEvents_OnStopEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -184,6 +189,7 @@ namespace BradaRen
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         public ICPSSoundDeviceEvents_EventProvider(object container)
         {
@@ -192,9 +198,36 @@ namespace BradaRen
 
         public void Dispose()
         {
-            // Runs Finalize now. SuppressFinalize then stops the GC from running it again.
-            this.Finalize();
+            // Runs the finalizer's release now. SuppressFinalize then stops the GC from running it again.
+            this.ReleaseSinks();
             System.GC.SuppressFinalize(this);
+        }
+
+        ~ICPSSoundDeviceEvents_EventProvider()
+        {
+            this.ReleaseSinks();
+        }
+
+        private void ReleaseSinks()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (ICPSSoundDeviceEvents_SinkHelper h in this.m_aEventSinkHelpers)
+                        this.m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                }
+            }
+            catch (System.Exception)
+            {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
         }
     }
 }

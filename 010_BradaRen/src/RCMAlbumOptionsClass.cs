@@ -16,5 +16,6 @@ namespace BradaRen
         public virtual extern uint get_ItemThumbCY([In] uint dwZoom);
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6002001a), SpecialName]
         public virtual extern uint get_PreviewZoom([In] uint dwPrevewZoomIndex);
+        public virtual extern event ICPSAlbumOptionsEvents_ThumbnailZoomChangedEventHandler ThumbnailZoomChanged;
     }
 }

@@ -25,5 +25,7 @@ namespace BradaRen
         public virtual extern void Stop();
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Clear();
+        public virtual extern event ICPSSoundDeviceEvents_OnPlayEventHandler OnPlay;
+        public virtual extern event ICPSSoundDeviceEvents_OnStopEventHandler OnStop;
     }
 }

@@ -165,9 +165,36 @@ namespace CPSSERVERFILELOADERLib
 
         public void Dispose()
         {
-            Finalize();
+            ReleaseSinks();
 
             GC.SuppressFinalize(this);
+        }
+
+        ~ICPSPluginManagerExtEvents_EventProvider()
+        {
+            ReleaseSinks();
+        }
+
+        private void ReleaseSinks()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (ICPSPluginManagerExtEvents_SinkHelper h in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (System.Exception)
+            {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
         }
         #endregion
     }
@@ -275,6 +302,7 @@ namespace CPSSERVERFILELOADERLib
         [DispId(21)]
         [return: MarshalAs(UnmanagedType.BStr)]
         public virtual extern string GetItemURL([In] int iNum);
+        public virtual extern event ICPSPluginManagerExtEvents_ChangedEventHandler Changed;
     }
 
     /// <summary>
@@ -499,9 +527,36 @@ namespace CPSSERVERFILELOADERLib
 
         public void Dispose()
         {
-            Finalize();
+            ReleaseSinks();
 
             GC.SuppressFinalize(this);
+        }
+
+        ~ICPSFileServerEvents_EventProvider()
+        {
+            ReleaseSinks();
+        }
+
+        private void ReleaseSinks()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (ICPSFileServerEvents_SinkHelper h in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (System.Exception)
+            {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
         }
         #endregion
     }

@@ -61,8 +61,9 @@ namespace CPSALBUMCORELib
             m_aEventSinkHelpers = new ArrayList();
         }
 
-        public void add_ThumbnailReady(_ICPSThumbnailGeneratorEvents_ThumbnailReadyEventHandler
-            handler)
+        public event _ICPSThumbnailGeneratorEvents_ThumbnailReadyEventHandler ThumbnailReady
+        {
+        add
         {
             // The lock is taken on this provider instance. Add and remove both rely on it to keep
             // the connection point, the list and the cookies consistent with each other.
@@ -81,7 +82,7 @@ namespace CPSALBUMCORELib
                 // never added to the list.
                 this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
                 sinkHelper.m_dwCookie = cookie;
-                sinkHelper.m_ThumbnailReadyDelegate = handler;
+                sinkHelper.m_ThumbnailReadyDelegate = value;
                 this.m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
@@ -90,8 +91,7 @@ namespace CPSALBUMCORELib
             }
         }
 
-        public void remove_ThumbnailReady(_ICPSThumbnailGeneratorEvents_ThumbnailReadyEventHandler
-            handler)
+        remove
         {
             Monitor.Enter(this);
             try
@@ -109,7 +109,7 @@ namespace CPSALBUMCORELib
                             _ICPSThumbnailGeneratorEvents_SinkHelper
                                 sinkHelper = (_ICPSThumbnailGeneratorEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((sinkHelper.m_ThumbnailReadyDelegate != null) &&
-                                sinkHelper.m_ThumbnailReadyDelegate.Equals(handler))
+                                sinkHelper.m_ThumbnailReadyDelegate.Equals(value))
                             {
                                 // count was read before this removal, so it still includes the
                                 // helper being removed. The helper leaves the list before
@@ -144,6 +144,7 @@ namespace CPSALBUMCORELib
                 Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// The container is only cast here and stored. The connection point is not looked up until
@@ -162,8 +163,35 @@ namespace CPSALBUMCORELib
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            ReleaseSinks();
             GC.SuppressFinalize(this);
+        }
+
+        ~_ICPSThumbnailGeneratorEvents_EventProvider()
+        {
+            ReleaseSinks();
+        }
+
+        private void ReleaseSinks()
+        {
+            Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_ICPSThumbnailGeneratorEvents_SinkHelper h in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (Exception)
+            {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
     }
 
@@ -212,8 +240,9 @@ namespace CPSALBUMCORELib
             m_aEventSinkHelpers = new ArrayList();
         }
 
-        public void add_ItemDestroyed(ICPSAlbumSpecificEvents_ItemDestroyedEventHandler
-            handler)
+        public event ICPSAlbumSpecificEvents_ItemDestroyedEventHandler ItemDestroyed
+        {
+        add
         {
             Monitor.Enter(this);
             try
@@ -229,7 +258,7 @@ namespace CPSALBUMCORELib
                 // ItemDestroyed call that arrives before the next two lines is dropped.
                 this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
                 sinkHelper.m_dwCookie = cookie;
-                sinkHelper.m_ItemDestroyedDelegate = handler;
+                sinkHelper.m_ItemDestroyedDelegate = value;
                 this.m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
@@ -238,8 +267,7 @@ namespace CPSALBUMCORELib
             }
         }
 
-        public void remove_ItemDestroyed(ICPSAlbumSpecificEvents_ItemDestroyedEventHandler
-            handler)
+        remove
         {
             Monitor.Enter(this);
             try
@@ -255,7 +283,7 @@ namespace CPSALBUMCORELib
                             ICPSAlbumSpecificEvents_SinkHelper
                                 sinkHelper = (ICPSAlbumSpecificEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((sinkHelper.m_ItemDestroyedDelegate != null) &&
-                                sinkHelper.m_ItemDestroyedDelegate.Equals(handler))
+                                sinkHelper.m_ItemDestroyedDelegate.Equals(value))
                             {
                                 // count still includes this helper. When it was the last one, the
                                 // connection point is released and the list is dropped, so a later
@@ -284,6 +312,7 @@ namespace CPSALBUMCORELib
                 Monitor.Exit(this);
             }
         }
+        }
 
         public ICPSAlbumSpecificEvents_EventProvider(object container)
         {
@@ -293,8 +322,35 @@ namespace CPSALBUMCORELib
 
         public void Dispose()
         {
-            Finalize();
+            ReleaseSinks();
             GC.SuppressFinalize(this);
+        }
+
+        ~ICPSAlbumSpecificEvents_EventProvider()
+        {
+            ReleaseSinks();
+        }
+
+        private void ReleaseSinks()
+        {
+            Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (ICPSAlbumSpecificEvents_SinkHelper h in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (Exception)
+            {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
     }
 

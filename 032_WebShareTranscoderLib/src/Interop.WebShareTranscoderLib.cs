@@ -82,8 +82,29 @@ namespace WebShareTranscoderLib {
         /// cleanup happens once, on the calling thread, and not again on the finalizer thread.
         /// </summary>
         public void Dispose() {
-            this.Finalize();
+            ReleaseSinks();
             System.GC.SuppressFinalize(this);
+        }
+
+        ~_IShareAPIHandlerEvents_EventProvider() {
+            ReleaseSinks();
+        }
+        
+        private void ReleaseSinks() {
+            System.Threading.Monitor.Enter(this);
+            try {
+                if (m_ConnectionPoint != null) {
+                    foreach (_IShareAPIHandlerEvents_SinkHelper h in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (System.Exception) {
+                // Nothing may escape to the finalizer thread.
+            }
+            finally {
+                System.Threading.Monitor.Exit(this);
+            }
         }
     }
     
