@@ -1224,7 +1224,7 @@ namespace Valletra.PluginFramework
         foreach (PluginsInfor.TaskInforRow taskRow in taskInforRows)
         {
           taskKey = taskRow.Key;
-          if (taskRow.TaskType == (int)TaskType.Embedded)
+          if (taskRow.TaskType == (int)PluginsInfor.TaskType.EmbeddedTask)
           {
             EmbeddedTask embeddedTask = new EmbeddedTask();
             PluginsInfor.ContentTaskInforRow contentTaskRow = _PluginInfor.GetContentTaskInfor(pluginKey, taskKey);
@@ -1232,7 +1232,7 @@ namespace Valletra.PluginFramework
             SetEmbeddedTaskProperties(ref embeddedTask, taskRow, contentTaskRow, embeddedTaskRow);
             plugin.TaskItems.Add(embeddedTask);
           }
-          else if (taskRow.TaskType == (int)TaskType.Option)
+          else if (taskRow.TaskType == (int)PluginsInfor.TaskType.OptionTask)
           {
             OptionTask optionTask = new OptionTask();
             PluginsInfor.ContentTaskInforRow contentTaskRow = _PluginInfor.GetContentTaskInfor(pluginKey, taskKey);
@@ -1240,14 +1240,14 @@ namespace Valletra.PluginFramework
             SetOptionTaskProperties(ref optionTask, taskRow, contentTaskRow, optionTaskRow);
             plugin.OptionItems.Add(optionTask);
           }
-          else if (taskRow.TaskType == (int)TaskType.Menu)
+          else if (taskRow.TaskType == (int)PluginsInfor.TaskType.MenuTask)
           {
             MenuTask menuTask = new MenuTask();
             PluginsInfor.MenuTaskInforRow menuTaskRow = _PluginInfor.GetMenuTaskInfor(pluginKey, taskKey);
             SetMenuTaskProperties(ref menuTask, taskRow, menuTaskRow);
             plugin.TaskItems.Add(menuTask);
           }
-          else if (taskRow.TaskType == (int)TaskType.GuidePage)
+          else if (taskRow.TaskType == (int)PluginsInfor.TaskType.GuidePageTask)
           {
             GuidePageTask guidePageTask = new GuidePageTask();
             PluginsInfor.ContentTaskInforRow contentTaskRow = _PluginInfor.GetContentTaskInfor(pluginKey, taskKey);
@@ -1255,14 +1255,14 @@ namespace Valletra.PluginFramework
             SetGuidePageTaskProperties(ref guidePageTask, taskRow, contentTaskRow, guidePageTaskRow);
             plugin.TaskItems.Add(guidePageTask);
           }
-          else if (taskRow.TaskType == (int)TaskType.Content)
+          else if (taskRow.TaskType == (int)PluginsInfor.TaskType.ContentTask)
           {
             ContentTask contentTask = new ContentTask();
             PluginsInfor.ContentTaskInforRow contentTaskRow = _PluginInfor.GetContentTaskInfor(pluginKey, taskKey);
             SetContentTaskProperties(ref contentTask, taskRow, contentTaskRow);
             plugin.TaskItems.Add(contentTask);
           }
-          else if (taskRow.TaskType == (int)TaskType.Launcher)
+          else if (taskRow.TaskType == (int)PluginsInfor.TaskType.LauncherTask)
           {
             LauncherTask launcherTask = new LauncherTask();
             PluginsInfor.LauncherTaskInforRow launcherTaskRow = _PluginInfor.GetLauncherTaskInfor(pluginKey, taskKey);

@@ -307,3 +307,14 @@ namespace Framework.UTrace
 
     }
 }
+
+namespace UTrace
+{
+    /// <summary>
+    /// The same trace under the short name most callers write (UTrace.TraceOut, or TraceOut with
+    /// "using UTrace;"); every member is inherited from Framework.UTrace.TraceOut.
+    /// </summary>
+    public class TraceOut : Framework.UTrace.TraceOut
+    {
+    }
+}
