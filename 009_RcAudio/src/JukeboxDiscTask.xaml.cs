@@ -21,7 +21,7 @@ namespace RcAudio
 
     using PelvaNia.Framework;
 
-    using UTrace = Valletra.PluginFramework.UtilityTrace;
+    using UTrace;
 
     #endregion
 

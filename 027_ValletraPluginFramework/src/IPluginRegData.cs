@@ -21,6 +21,12 @@ namespace Valletra.PluginFramework
         /// Launches only when called by another plug-in or the Shell
         /// </summary>
         OnDemand = 3,
+
+        /// <summary>
+        /// Services that supply tasks, and those that supply option values
+        /// </summary>
+        Tasks = 4,
+        Options = 5,
     }
 
 
@@ -58,6 +64,15 @@ namespace Valletra.PluginFramework
         /// Does not display
         /// </summary>
         None,
+
+        // Further places, and the names the shell uses for the places above
+        CategoryListStatusHidden,
+        CategoryListStatusBusy,
+        FileMenuAndAppLauncher,
+        MenusAndAppLauncher,
+        Category = CategoryList,
+        Menus = TopLevelMenu,
+        Hidden = None,
     }
 
     /// <summary>

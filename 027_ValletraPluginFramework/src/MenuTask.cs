@@ -31,7 +31,7 @@ namespace Valletra.PluginFramework
                 OnSubMenuItemsChanged(this, this.SubMenuItems);
         }
 
-        public enum DisplayOption {Always, Query};
+        public enum DisplayOption {Always, Query, DropDown, ShowSeparator};
 
         public delegate void SubMenuItemsChangedDelegate(MenuTask menuTask, ObservableCollection<KeyValuePair<string, object>> subMenuItems);
 

@@ -21,7 +21,16 @@ namespace Valletra.PluginFramework
 			Trial,
 			TrialOver,
 			OnlyShowInNewProjectMenu,
-			OnlyShowInCategoryFeaturedTasksList
+			OnlyShowInCategoryFeaturedTasksList,
+			Disabled,
+			Offline,
+			NotApplicable,
+			ProgramNotInstalled,
+			TaskState_Idle,
+			TaskState_Error,
+			Visible = Normal,
+			AVAILABLE = Normal,
+			UNAVAILABLE = Hidden
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ using PelvaNia.Properties;
 using Valletra.WPF.Extensions;
 using Valletra.WPF.Windows.Controls;
 
-using UTrace=Valletra.Foundation.UTrace;
+using UTrace;
 
 namespace PelvaNia
 {

@@ -12,7 +12,7 @@ using Valletra.Common;
 using Valletra.PluginFramework;
 using Valletra.WPF.Windows;
 using Valletra.WPF.Windows.Interop;
-using UTrace = Valletra.Common.TraceOut.UTrace;
+using UTrace;
 
 namespace PelvaNia {
     public partial class ProgressErrorCompletePanel : UserControl {
