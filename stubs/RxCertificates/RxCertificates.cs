@@ -1,0 +1,127 @@
+// Stand-in for the maker's licence and feature-certificate layer (PelvaNia.Framework.RxCertificates
+// in RxCertificates.dll). It answers as an install with no licence: launch permission is refused,
+// the product is not registered, every certificate flag reads false and the keys are empty.
+// Registering and checking for updates change nothing. Only a test's own call to
+// SetCertificateBool (internal, visible to PelvaNia.Tests alone) sets a flag.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("PelvaNia.Tests")]
+
+namespace PelvaNia.Framework
+{
+    public static class RxCertificates
+    {
+        /// <summary>
+        /// Result of the launch check. Only OK and Trial let the program start.
+        /// </summary>
+        public enum LaunchException
+        {
+            OK,
+            Trial,
+            Expired,
+            NoLicense
+        }
+
+        private static readonly Dictionary<string, bool> _Flags = new Dictionary<string, bool>();
+
+        public static string ProductName
+        {
+            get { return "PelvaNia"; }
+        }
+
+        /// <summary>
+        /// No licence is installed, so the answer is always NoLicense, whether or not an update
+        /// check is asked for.
+        /// </summary>
+        public static LaunchException CheckPermissionToLaunch(bool checkForUpdates)
+        {
+            return LaunchException.NoLicense;
+        }
+
+        public static bool ForceOffline
+        {
+            get { return GetCertificateBool("ForceOffline", false); }
+        }
+
+        public static bool ShowOnlineCategory
+        {
+            get { return GetCertificateBool("ShowOnlineCategory", false); }
+        }
+
+        public static bool ShowGracenoteLink
+        {
+            get { return GetCertificateBool("ShowGracenoteLink", false); }
+        }
+
+        public static bool RegisteationEnabled
+        {
+            get { return GetCertificateBool("RegisteationEnabled", false); }
+        }
+
+        public static bool Registered
+        {
+            get { return GetCertificateBool("Registered", false); }
+        }
+
+        public static bool UpdateManagerEnabled
+        {
+            get { return GetCertificateBool("UpdateManagerEnabled", false); }
+        }
+
+        /// <summary>
+        /// There is no licence to register against; nothing changes.
+        /// </summary>
+        public static void Register(bool showUI)
+        {
+        }
+
+        /// <summary>
+        /// There is no licence to update; nothing changes.
+        /// </summary>
+        public static void CheckForUpdates(bool silent)
+        {
+        }
+
+        public static string CDKey
+        {
+            get { return string.Empty; }
+        }
+
+        public static string SuiteCDKey
+        {
+            get { return string.Empty; }
+        }
+
+        public static string ThreeLetterWinLangName
+        {
+            get { return CultureInfo.CurrentUICulture.ThreeLetterWindowsLanguageName; }
+        }
+
+        /// <summary>
+        /// With no licence there is no certificate, so a flag reads false whatever default the
+        /// caller names, unless a test has set it.
+        /// </summary>
+        public static bool GetCertificateBool(string name, bool defaultValue)
+        {
+            lock (_Flags)
+            {
+                bool value;
+                return _Flags.TryGetValue(name, out value) && value;
+            }
+        }
+
+        /// <summary>
+        /// For tests only: sets one certificate flag (a GetCertificateBool name, or the name of one
+        /// of the flag properties above).
+        /// </summary>
+        internal static void SetCertificateBool(string name, bool value)
+        {
+            lock (_Flags)
+            {
+                _Flags[name] = value;
+            }
+        }
+    }
+}
