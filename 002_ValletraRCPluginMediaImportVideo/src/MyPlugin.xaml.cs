@@ -3,7 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
 using Valletra.PluginFramework;
-using Valletra.PluginFramework.MenuElements;
+
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.MediaImportVideoLauncher.MyPlugin))]
 
 namespace Valletra.RCPlugin.MediaImportVideoLauncher
 {

@@ -3,6 +3,8 @@ using System.Windows.Controls;
 
 using Valletra.PluginFramework;
 
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.PanoramaAssistantLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.PanoramaAssistantLauncher
 {
     public partial class MyPlugin : Plugin

@@ -3,6 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Valletra.PluginFramework;
 
+[assembly: PluginClassType(typeof(Valletra.NorleVo.OnlineSharingVideo.MyPlugin))]
+
 namespace Valletra.NorleVo.OnlineSharingVideo
 {
     /// <summary>
@@ -41,9 +43,9 @@ namespace Valletra.NorleVo.OnlineSharingVideo
                 {
                     Framework.UTrace.TraceOut.Info("===!!!before setting, task.State = {0}", task.State);
                     if (bEnabled)
-                        task.State = Task.TaskState.AVAILABLE;
+                        task.State = Task.TaskState.Normal;
                     else
-                        task.State = Task.TaskState.UNAVAILABLE;
+                        task.State = Task.TaskState.Hidden;
                     Framework.UTrace.TraceOut.Info("===!!!after setting, task.State = {0}", task.State);
                     // Only the first task with this key is updated.
                     break;

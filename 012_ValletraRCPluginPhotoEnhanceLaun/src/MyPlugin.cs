@@ -1,3 +1,5 @@
+[assembly: Valletra.PluginFramework.PluginClassType(typeof(Valletra.RCPlugin.PhotoEnhanceLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.PhotoEnhanceLauncher
 {
     using Valletra.PluginFramework;

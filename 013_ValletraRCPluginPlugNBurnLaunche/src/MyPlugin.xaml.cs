@@ -1,8 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Valletra.Valletra.RCPlugin.HostServices;
 using Valletra.PluginFramework;
-using Valletra.Framework.Commands;
+
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.PlugNBurnLauncher.MyPlugin))]
 
 namespace Valletra.RCPlugin.PlugNBurnLauncher
 {

@@ -1,7 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Valletra.PluginFramework.Ui;
 using Valletra.PluginFramework;
+
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.DILLauncher.MyPlugin))]
 
 namespace Valletra.RCPlugin.DILLauncher
 {

@@ -1,5 +1,7 @@
 using Valletra.PluginFramework;
 
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.PhotoSuiteLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.PhotoSuiteLauncher {
     public partial class MyPlugin : Plugin {
         /// <summary>

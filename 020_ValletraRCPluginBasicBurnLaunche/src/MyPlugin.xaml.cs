@@ -2,14 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 
 using System.Xml.Serialization;
-using Valletra.Metrics;
-using Valletra.Infrastructure.PluginRequest;
-using Valletra.Infrastructure.OutputHandler;
-using Valletra.Infrastructure.NodeHandler;
-using Valletra.Infrastructure.ModulePath;
-using Valletra.Infrastructure.Services;
-using Valletra.Infrastructure.FileHandler;
 using Valletra.PluginFramework;
+
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.BasicBurnLauncher.MyPlugin))]
 
 namespace Valletra.RCPlugin.BasicBurnLauncher
 {

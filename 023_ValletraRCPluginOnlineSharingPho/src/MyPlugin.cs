@@ -3,6 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Valletra.PluginFramework;
 
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.OnlineSharingPhoto.MyPlugin))]
+
 namespace Valletra.RCPlugin.OnlineSharingPhoto
 {
     //NOTE: MyPlugin derives from Valletra.PluginFramework.Plugin
@@ -35,8 +37,8 @@ namespace Valletra.RCPlugin.OnlineSharingPhoto
                 {
                     Framework.UTrace.TraceOut.Info("===!!!before setting, task.State = {0}", task.State);
 
-                    // Enabling sets Visible, not the task's earlier state.
-                    task.State = bEnabled ? Task.TaskState.Visible : Task.TaskState.Hidden;
+                    // Enabling sets Normal, not the task's earlier state.
+                    task.State = bEnabled ? Task.TaskState.Normal : Task.TaskState.Hidden;
 
                     Framework.UTrace.TraceOut.Info("===!!!after setting, task.State = {0}", task.State);
                     break;

@@ -1,5 +1,7 @@
 using System.Windows.Controls;
 
+[assembly: Valletra.PluginFramework.PluginClassType(typeof(Valletra.RCPlugin.PhotoProjectsLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.PhotoProjectsLauncher
 {
     /// <summary>

@@ -2,6 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
+[assembly: Valletra.PluginFramework.PluginClassType(typeof(Valletra.RCPlugin.RxLabelCreatorVideoLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.RxLabelCreatorVideoLauncher
 {
 	public partial class MyPlugin : Valletra.PluginFramework.Plugin

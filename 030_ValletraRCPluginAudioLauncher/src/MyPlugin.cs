@@ -1,7 +1,8 @@
 using Valletra.PluginFramework;
 using System.Windows;
-using Valletra.Framework;
 using Microsoft.Win32;
+
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.AudioLauncher.MyPlugin))]
 
 namespace Valletra.RCPlugin.AudioLauncher
 {

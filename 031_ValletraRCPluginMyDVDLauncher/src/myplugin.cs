@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
+[assembly: Valletra.PluginFramework.PluginClassType(typeof(Valletra.RCPlugin.MyDVDLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.MyDVDLauncher
 {
     /// <summary>

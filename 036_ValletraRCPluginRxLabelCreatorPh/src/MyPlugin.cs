@@ -6,6 +6,8 @@ using System.Windows.Media.Animation;
 using System.Resources;
 
 
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.RxLabelCreatorPhotoLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.RxLabelCreatorPhotoLauncher
 {
     /// <summary>

@@ -1,10 +1,8 @@
 using Valletra.PluginFramework;
-using Valletra.PluginFramework.Interfaces;
-using Valletra.CommonFramework;
-using Valletra.CommonFramework.Interfaces;
-using Valletra.CommonFramework.Services;
 using System.Windows.Controls;
 using System.Windows;
+
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.SlideShowLauncher.MyPlugin))]
 
 namespace Valletra.RCPlugin.SlideShowLauncher
 {

@@ -1,3 +1,5 @@
+[assembly: Valletra.PluginFramework.PluginClassType(typeof(Valletra.RCPlugin.RxLabelCreatorDataLauncher.MyPlugin))]
+
 namespace Valletra.RCPlugin.RxLabelCreatorDataLauncher
 {
     /// <summary>

@@ -1,5 +1,7 @@
 using Valletra.PluginFramework;
 
+[assembly: PluginClassType(typeof(Valletra.NorleVo.PrintLauncher.MyPlugin))]
+
 namespace Valletra.NorleVo.PrintLauncher
 {
     public partial class MyPlugin : Plugin

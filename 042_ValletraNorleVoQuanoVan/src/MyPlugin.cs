@@ -2,6 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Valletra.PluginFramework;
 
+[assembly: PluginClassType(typeof(Valletra.NorleVo.QuanoVan.MyPlugin))]
+
 namespace Valletra.NorleVo.QuanoVan
 {
 	/// <summary>
