@@ -14,27 +14,17 @@ using System.Configuration;
 using System.ServiceProcess;
 using System.Threading;
 
-using Valletra.WPF.Controls;
 using Valletra.WPF.Windows;
 using Valletra.WPF.Windows.Interop;
-using Valletra.WPF.Dialogs;
-using Valletra.WPF.Effects;
-using Valletra.WPF.Framework;
-using Valletra.WPF.Panels;
-using Valletra.WPF.Themes;
-using Valletra.WPF.Tooltips;
 
-using Microsoft.Windows.Controls;
 using Microsoft.Win32;
 
-using Valletra.Common;
 
 using Valletra.PluginFramework;
 
 using PelvaNia.Utils;
 using PelvaNia.Framework;
 using PelvaNia.Properties;
-using PelvaNia.Framework.Win32;
 using System.Security.Cryptography.X509Certificates;
 
 namespace PelvaNia
@@ -360,7 +350,7 @@ namespace PelvaNia
 			}
 			else
 			{
-				MainWindow.LoadOnlineCategorySettingFromRegistry();
+				PelvaNia.MainWindow.LoadOnlineCategorySettingFromRegistry();
 			}
 
 			return true;
@@ -400,7 +390,7 @@ namespace PelvaNia
             }
 
             // set the online category default from VLP policy
-            PelvaNia.Properties.Settings.Default.EnableOnlineCategory = MainWindow.GetDefaultOnlineCategorySettingFromRegistry(PelvaNia.Properties.Settings.Default.EnableOnlineCategory);
+            PelvaNia.Properties.Settings.Default.EnableOnlineCategory = PelvaNia.MainWindow.GetDefaultOnlineCategorySettingFromRegistry(PelvaNia.Properties.Settings.Default.EnableOnlineCategory);
 
             PelvaNia.Properties.Settings.Default.UEIP_GUID = uid;
             PelvaNia.Properties.Settings.Default.StartupKey = startupkey;

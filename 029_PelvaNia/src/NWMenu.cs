@@ -13,7 +13,6 @@ using Valletra.PluginFramework;
 
 using PelvaNia.Properties;
 
-using Valletra.WPF.Extensions;
 using Valletra.WPF.Windows.Controls;
 
 using UTrace;

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Globalization;
 using PelvaNia.Framework;
 using PelvaNia.Properties;
-using Valletra.Common;
 using Valletra.PluginFramework;
 using Valletra.WPF.Windows;
 using Valletra.WPF.Windows.Interop;

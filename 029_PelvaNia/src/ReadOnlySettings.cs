@@ -3,7 +3,6 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Windows;
 using System.Windows.Threading;
-using Valletra.Common;
 using Valletra.PluginFramework;
 using Valletra.WPF.Windows;
 using PelvaNia.Framework;

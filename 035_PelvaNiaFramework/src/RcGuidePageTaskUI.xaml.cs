@@ -11,7 +11,6 @@ using System.Windows.Data;
 using System.Windows.Media.Animation;
 using Valletra.PluginFramework;
 using UTrace;
-using Res = Valletra.Central.Framework.Res;
 using PelvaNia.Framework.Utils;
 using Valletra.WPF.Utils;
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Valletra.PluginFramework;
 using UTrace;
-using Res = Valletra.Central.Framework.Res;
 
 namespace PelvaNia.Framework
 {

@@ -203,5 +203,29 @@ namespace PelvaNia.Properties {
                 this["WindowStartupTop"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1/redirect")]
+        public string RedirectURL {
+            get {
+                return ((string)(this["RedirectURL"]));
+            }
+            set {
+                this["RedirectURL"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1/ueip")]
+        public string UEIPUploadURL {
+            get {
+                return ((string)(this["UEIPUploadURL"]));
+            }
+            set {
+                this["UEIPUploadURL"] = value;
+            }
+        }
     }
 }
