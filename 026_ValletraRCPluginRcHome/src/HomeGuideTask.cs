@@ -318,11 +318,12 @@ namespace Valletra.RCPlugin.RcHome
                             {
                                 // With a limit of 7, this is the task at rank 7, the first one
                                 // just outside the top seven. Swapping it in place keeps the other
-                                // buttons in their slots. If it is not shown, nothing changes.
-                                Task doomed = tasksView.GetItemAt(_FrequentTasksLimit) as Task;
+                                // buttons in their slots. If it is not shown, or the view holds no
+                                // task past the limit, nothing changes.
+                                Task doomed = (tasksView.Count > _FrequentTasksLimit) ? tasksView.GetItemAt(_FrequentTasksLimit) as Task : null;
 
                                 // find out if the task exists in _TaskItems, if so, replace it, break out if exists or not
-                                for(int j = 0; j < _TaskItems.Items.Count; j++)
+                                for(int j = 0; doomed != null && j < _TaskItems.Items.Count; j++)
                                 {
                                     Task u = _TaskItems.Items[j] as Task;
 

@@ -3,6 +3,8 @@ using PelvaNia.Framework;
 using Valletra.PluginFramework;
 using Valletra.RCPlugin.RcHome.Properties;
 
+[assembly: PluginClassType(typeof(Valletra.RCPlugin.RcHome.MyPlugin))]
+
 namespace Valletra.RCPlugin.RcHome
 {
     public partial class MyPlugin : Plugin, ISettingsProvider
