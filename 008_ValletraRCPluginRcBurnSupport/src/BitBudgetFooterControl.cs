@@ -25,8 +25,26 @@ namespace Valletra.RCPlugin.RcBurnSupport
          FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(BitBudgetFooterControl), new FrameworkPropertyMetadata(typeof(BitBudgetFooterControl)));
       }
 
+      /// <summary>
+      /// The engine and its service come from the plugin manager's "RCEngine" service; the disc is
+      /// re-read when the control loads, when the selected drive's media changes and when the
+      /// advanced options are saved.
+      /// </summary>
+      public BitBudgetFooterControl()
+      {
+         Loaded += new RoutedEventHandler(BitBudgetFooterControl_Loaded);
+         _EngineService = RCEngineService.Current;
+         _EnginePx = _EngineService.GetService(typeof(EnginePxClass)) as EnginePx;
+         _EnginePx.OnNoMedia += new DriveEventHandler(_EnginePx_OnNoMedia);
+         _EnginePx.OnNewMedia += new DriveEventHandler(_EnginePx_OnNewMedia);
+         _EngineService.OnAdvancedOptionsChanged += new AdvancedOptionsChangedHandler(_EngineService_OnAdvancedOptionsChanged);
+      }
+
       [DllImport("user32.dll")]
       public static extern IntPtr GetDC(IntPtr Hwnd);
+
+      [DllImport("user32.dll")]
+      public static extern int ReleaseDC(IntPtr Hwnd, IntPtr hdc);
 
       [DllImport("gdi32.dll")]
       public static extern int GetDeviceCaps(IntPtr hdc, int Index);
@@ -392,8 +410,9 @@ namespace Valletra.RCPlugin.RcBurnSupport
             HasDisc = true;
 
             long defaultDiscSize = 0;
-            // BD is checked first and DVD9 last, so a disc with several flags set takes the first
-            // matching label and default size. If no flag matches, the default size stays 0.
+            // BD is checked first, so a disc with several flags set takes the first matching label
+            // and default size; a dual-layer disc, which also reports DVD, takes the DVD9 one. If
+            // no flag matches, the default size stays 0.
             if (disc.BD)
             {
                MediaTypeBtnText = PelvaNia.Properties.Resources.RcsDTS_BD;
@@ -404,7 +423,7 @@ namespace Valletra.RCPlugin.RcBurnSupport
                MediaTypeBtnText = PelvaNia.Properties.Resources.RcsDTS_HD;
                defaultDiscSize = _EnginePx.GetDefaultMediaSize(DefaultMediaSizeType.DefMediaHDDVD_15G);
             }
-            else if (disc.DVD)
+            else if (disc.DVD && !disc.DVD9)
             {
                MediaTypeBtnText = PelvaNia.Properties.Resources.RcsDTS_DVD;
                defaultDiscSize = _EnginePx.GetDefaultMediaSize(DefaultMediaSizeType.DefMediaDVDR_47);
@@ -506,6 +525,7 @@ namespace Valletra.RCPlugin.RcBurnSupport
                // calls fail, the result stays 0 and the method returns false.
                screenResolutionX = GetDeviceCaps(context, 88);
                screenResolutionY = GetDeviceCaps(context, 90);
+               ReleaseDC(IntPtr.Zero, context);
             }
             catch (System.Exception ex1)
             {

@@ -554,7 +554,7 @@ namespace Valletra.RCPlugin.RcBurnSupport
                 string strError = string.Empty;
                 // On failure, strError holds the key of the task that holds the lock, and it is
                 // used to look up that task's name.
-                if (PathLocker.LockPath(taskUI.TaskInfo.Key, drive.Path, ref strError) == false)
+                if (PathLocker.LockPath(taskUI.TaskInfo.Key, drive.Path, out strError) == false)
                 {
                     // Path lock failed - most likely this drive is already being used by another task
                     string strFile = drive.GetDescription(PluginMgr.Current.Language);
