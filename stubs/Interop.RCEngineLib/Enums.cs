@@ -98,7 +98,7 @@ namespace RCEngineLib
 
     public enum RecordType { ttRecordTrackAtOnce = 1, ttRecordDiscAtOnce = 2 }
 
-    public enum RecordModeType { RecordModeDAO = 1 }
+    public enum RecordModeType { RecordModeDAO = 1, RecordModeTAO = 2 }
 
     /// <summary>Loadable: the tray is closed and can be ejected; Ejectable: it is open and can be closed.</summary>
     public enum TrayStateType { LoadableTrayStateType = 0, EjectableTrayStateType = 1 }

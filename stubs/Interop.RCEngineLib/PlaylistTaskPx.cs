@@ -1,7 +1,8 @@
 // Stand-in for the disc-burning engine's COM interop library (RCEngineLib): the data disc task
 // with its file container. The container is a tree of media paths ("\" is the root, a folder's
 // path ends in "\"); the playlist items are the root's entries in order. Burning copies the tree,
-// the extra files and a playlist of the files (in item order) into the drive's folder.
+// the extra files, the boot image and a playlist of the files (in item order) into the drive's
+// folder, and reads them back to compare when asked to verify.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -283,6 +284,12 @@ namespace RCEngineLib
         public RecordModeType RecordModeHD { get; set; }
         public RecordModeType RecordModeDVD { get; set; }
         public RecordModeType RecordModeCD { get; set; }
+        /// <summary>
+        /// The boot image of a bootable disc, or none; the disc's folder holds it as [BOOT]\Boot.img.
+        /// </summary>
+        public string BootImage { get; set; }
+        /// <summary>Whether the written files are read back and compared with their sources.</summary>
+        public bool Verify { get; set; }
         /// <summary>KB missing on the disc when the last burn failed with TE_NoDestSpace.</summary>
         public long TaskKBSizeFromTooFullError { get; private set; }
 
@@ -363,6 +370,10 @@ namespace RCEngineLib
             {
                 sectors += File.Exists(extra.Value) ? (new FileInfo(extra.Value).Length + 2047) / 2048 : 0;
             }
+            if (!string.IsNullOrEmpty(BootImage) && File.Exists(BootImage))
+            {
+                sectors += (new FileInfo(BootImage).Length + 2047) / 2048;
+            }
             return sectors;
         }
 
@@ -437,6 +448,11 @@ namespace RCEngineLib
             {
                 File.Copy(extra.Value, Path.Combine(root, extra.Key), true);
             }
+            if (!string.IsNullOrEmpty(BootImage))
+            {
+                Directory.CreateDirectory(Path.Combine(root, "[BOOT]"));
+                File.Copy(BootImage, Path.Combine(Path.Combine(root, "[BOOT]"), "Boot.img"), true);
+            }
             if (!string.IsNullOrEmpty(PlaylistName))
             {
                 // The playlist lists the files in the order of the items, folders walked in turn.
@@ -451,8 +467,14 @@ namespace RCEngineLib
                 File.WriteAllText(Path.Combine(root, PlaylistName), playlist.ToString(), Encoding.Default);
             }
             Progress(ProgressPhaseType.ProgressPhaseFixation, number, sectors, sectors);
+            if (Verify && !VerifyFiles(files, failed, root, sectors))
+            {
+                return Cancelled ? ProjectResultType.TE_USER_CANCEL : ProjectResultType.TE_IO_ERROR;
+            }
 
             CloseDisc(target, sectors);
+            RecordModeType mode = target.BD ? RecordModeBD : target.HD ? RecordModeHD : target.DVD ? RecordModeDVD : RecordModeCD;
+            target.AtOnceType = mode == RecordModeType.RecordModeTAO ? RecordType.ttRecordTrackAtOnce : RecordType.ttRecordDiscAtOnce;
             TrackPx data = new TrackPxClass();
             data.TrackType = TrackType.trkData;
             data.Length = (int)sectors;
@@ -461,6 +483,59 @@ namespace RCEngineLib
             target.VolumeLabel = VolumeLabel ?? string.Empty;
             drive.MediaChanged();
             return ProjectResultType.OK;
+        }
+
+        /// <summary>The verify phase: false when a written file differs from its source.</summary>
+        bool VerifyFiles(List<FileInfoPx> files, List<FileInfoPx> failed, string root, long sectors)
+        {
+            CurrentPhase = StartDiscTaskType.sdtVerify;
+            long done = 0;
+            int number = 0;
+            foreach (FileInfoPx file in files)
+            {
+                if (Cancelled)
+                {
+                    return false;
+                }
+                if (!failed.Contains(file))
+                {
+                    string path = Path.Combine(root, file.MediaPath.TrimStart('\\').Replace('\\', Path.DirectorySeparatorChar));
+                    if (!File.Exists(path) || !SameBytes(file.SourcePath, path))
+                    {
+                        return false;
+                    }
+                    done += file.Sectors;
+                }
+                Progress(ProgressPhaseType.ProgressPhaseVerify, ++number, done, sectors);
+            }
+            return true;
+        }
+
+        static bool SameBytes(string first, string second)
+        {
+            using (FileStream a = File.OpenRead(first))
+            using (FileStream b = File.OpenRead(second))
+            {
+                if (a.Length != b.Length)
+                {
+                    return false;
+                }
+                byte[] bufferA = new byte[65536];
+                byte[] bufferB = new byte[65536];
+                int read;
+                while ((read = a.Read(bufferA, 0, bufferA.Length)) > 0)
+                {
+                    if (b.Read(bufferB, 0, read) != read)
+                    {
+                        return false;
+                    }
+                    for (int i = 0; i < read; i++)
+                    {
+                        if (bufferA[i] != bufferB[i]) return false;
+                    }
+                }
+                return true;
+            }
         }
     }
 
