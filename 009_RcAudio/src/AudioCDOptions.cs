@@ -1,4 +1,3 @@
-using System.ComponentModel.Composition;
 using PelvaNia.Framework;
 using Valletra.PluginFramework;
 using System.Windows;

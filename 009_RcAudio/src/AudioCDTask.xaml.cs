@@ -65,6 +65,100 @@ namespace RcAudio
 
 		#region AudioCDTask
 		/// <summary>
+		/// Creates the engine tasks the screen works on and joins their events, the track list and
+		/// QuickFind to the handlers below.
+		/// </summary>
+		public AudioCDTask()
+		{
+			InitializeComponent();
+
+			_EnginePx = RxBurnEngine.GetEngine();
+			_EnginePx.OnNewMedia += _EnginePx_OnNewMedia;
+			_EnginePx.OnNoMedia += _EnginePx_OnNoMedia;
+			_EnginePx.OnReading += _EnginePx_OnReading;
+			AudioHelper.UseWMADRMDll(_EnginePx);
+
+			_AudioCDTask = new AudioTaskPxClass();
+			_AudioCDTask.OnStart += discTask_OnStart;
+			_AudioCDTask.OnCheckMedia += discTask_OnCheckMedia;
+			_AudioCDTask.OnInsertMedia += discTask_OnInsertMedia;
+			_AudioCDTask.OnProgress += discTask_OnProgress;
+			_AudioCDTask.OnPreEnd += discTask_OnPreEnd;
+			_AudioCDTask.OnComplete += discTask_OnComplete;
+			_AudioCDTask.OnError += discTask_OnError;
+			_AudioCDTask.OnCancelled += discTask_OnCancelled;
+			_AudioCDTask.OnEnd += discTask_OnEnd;
+			_AudioCDTask.OnFileCheckBegin += audioTask_OnFileCheckBegin;
+			_AudioCDTask.OnFileCheckProgress += audioTask_OnFileCheckProgress;
+			_AudioCDTask.OnFileCheckInError += audioTask_OnFileCheckInError;
+			_AudioCDTask.OnFileCheckEnd += audioTask_OnFileCheckEnd;
+			_AudioCDTask.OnFileCheckCancelled += audioTask_OnFileCheckCancelled;
+			_AudioCDTask.OnNormalizeBegin += audioTask_OnNormalizeBegin;
+			_AudioCDTask.OnNormalizeProgress += audioTask_OnNormalizeProgress;
+			_AudioCDTask.OnNormalizeEnd += audioTask_OnNormalizeEnd;
+			_AudioCDTask.OnNormalizeCancelled += audioTask_OnNormalizeCancelled;
+
+			_ExtractTrackTask = new ExtractTrackTaskPxClass();
+			_ExtractTrackTask.OnStart += extractDiscTask_OnStart;
+			_ExtractTrackTask.OnCheckMedia += extractDiscTask_OnCheckMedia;
+			_ExtractTrackTask.OnProgress += extractDiscTask_OnProgress;
+			_ExtractTrackTask.OnPreEnd += extractDiscTask_OnPreEnd;
+			_ExtractTrackTask.OnComplete += extractDiscTask_OnComplete;
+			_ExtractTrackTask.OnError += extractDiscTask_OnError;
+			_ExtractTrackTask.OnCancelled += extractDiscTask_OnCancelled;
+			_ExtractTrackTask.OnEnd += extractDiscTask_OnEnd;
+			_ExtractTrackTask.OnExtractTrackStart += _ExtractTrackTask_OnExtractTrackStart;
+			_ExtractTrackTask.OnFileReplace += _ExtractTrackTask_OnFileReplace;
+
+			_TrackItems = new TrackInfoItems(_AudioCDTask);
+			_TrackItems.OnContainerBusyBegin += _TrackItems_OnContainerBusyBegin;
+			_TrackItems.OnContainerBusyEnd += _TrackItems_OnContainerBusyEnd;
+			_TrackItems.ContainerSizeSectorsChanged += TrackItems_ContainerSizeSectorsChanged;
+			_TrackItemsView = _TrackItems.DisplayedFiles;
+			FileBurnList.ItemsSource = _TrackItemsView;
+
+			_ExtractItems = new List<QuickFindItem>();
+			_ExtractedItems = new List<ExtractedTrackItem>();
+			_FilesInError = new FileListItems();
+			_AlbumInfo = new AlbumInfo();
+			_ExtractTaskTempDir = Path.Combine(Path.GetTempPath(), "AudioCDTask");
+			_PostAddCheckFiles = true;
+
+			_SupportedMusicFileTypesList = EncodersDecoders.GetSearchFilterList(EncodersDecoders.DecoderList);
+			_SupportedPlaylistFileTypesList = EncodersDecoders.GetSearchFilterList(EncodersDecoders.PlaylistList);
+			_SupportedAllAudioFileTypesList = EncodersDecoders.GetSearchFilterList(EncodersDecoders.AllAudioList);
+			SupportedAllFileTypesList = EncodersDecoders.GetCommaDelimitedList(EncodersDecoders.GetList(EncodersDecoders.AllAudioList));
+
+			Service labeller = PluginMgr.Current.ServiceList["RcLabeller"];
+			DiscLabeller discLabeller = (labeller != null) ? labeller.GetService(typeof(DiscLabeller)) as DiscLabeller : null;
+			_LabellerInstalled = (discLabeller != null) && discLabeller.IsInstalled;
+
+			_DriveList = new DriveList();
+			DriveCombobox.ItemsSource = _DriveList;
+			DriveCombobox.DisplayMemberPath = "Description";
+			DriveCombobox.IsSynchronizedWithCurrentItem = true;
+			DriveCombobox.SelectionChanged += DriveCombobox_SelectionChanged;
+			BitBudgetFooter.ProjectType = BitBudgetFooterControl.ProjectTypes.BBBC_Audio;
+			BitBudgetFooter.SetDriveList(_DriveList);
+
+			QFToggle.Visibility = MyPlugin.ShowQuickFind ? Visibility.Visible : Visibility.Collapsed;
+			QFToggle.Click += QFToggle_Click;
+			QuickFindCtrl.TaskUI = this;
+			QuickFindCtrl.OnQuickFindAdding += _QuickFindAddEvent;
+			QuickFindCtrl.OnQuickFindInsertAudioCD += _QuickFindInsertAudioCD;
+
+			MainUIGrid.SizeChanged += MainUIGrid_SizeChanged;
+			FileBurnList.DragOver += FileBurnList_DragOver;
+			FileBurnList.Drop += FileBurnList_Drop;
+			FileBurnList.KeyDown += FileBurnList_KeyDown;
+			FileBurnList.MouseDoubleClick += FileBurnList_MouseDoubleClick;
+			FileBurnList.SelectionChanged += FileBurnList_SelectionChanged;
+
+			UpdateInfoDelUpDwnSaveBtns();
+			UpdateDiscTypeInfo();
+		}
+
+		/// <summary>
 		/// The finalizer also clears ripped temp files for a task that was never explicitly closed.
 		/// </summary>
 		~AudioCDTask()
@@ -795,13 +889,13 @@ namespace RcAudio
 
 			if (Settings.Default.WarnDiscsNotAppendable)
 			{
-				string warningText = Resources.Audio_WarnNotAppendable;
+				string warningText = Properties.Resources.Audio_WarnNotAppendable;
 				string continueText = PelvaNia.Properties.Resources.RcsContinue;
 				warningText = warningText + Environment.NewLine + Environment.NewLine + continueText;
 
 				bool checkBoxIsChecked = false;
 				MessageBoxResult result = PluginMgr.Current.ShowMessageBox(this , warningText, MessageBoxButton.YesNo, 
-										  MessageBoxImage.Question, ref checkBoxIsChecked);
+										  MessageBoxImage.Question, out checkBoxIsChecked);
 				// Ticking the box turns the warning off permanently and saves the setting
 				// immediately.
 				if(checkBoxIsChecked)
@@ -974,7 +1068,7 @@ namespace RcAudio
 				// file check always shows the list dialog.
 				_NumFilesAdding = -1;
 				cancel = _CheckFileListDlg(true);
-				string title = Resources.AudioCD_DiscName;
+				string title = Properties.Resources.AudioCD_DiscName;
 				int trackCount = _AudioCDTask.TrackCount;
 
 				// If every track failed the check there is nothing left to record, so the burn is
@@ -1028,11 +1122,11 @@ namespace RcAudio
 					error = PelvaNia.Properties.Resources.RcsErrFileSizeTooLarge;
 					break;
 				case FileErrorType.DrmRightsRevoked:
-					error = string.Format(Resources.ResourceManager.GetString("AudioCD_ErrorDRMRightsRevoked"),
+					error = string.Format(Properties.Resources.ResourceManager.GetString("AudioCD_ErrorDRMRightsRevoked"),
 						RxCertificates.ProductName);
 					break;
 				case FileErrorType.WmaProtected:
-					error = Resources.AudioCD_ErrorWMAProtected;
+					error = Properties.Resources.AudioCD_ErrorWMAProtected;
 					break;
 				case FileErrorType.DrmOperationForbidden:
 					// Leave this blank, as the default error message already says it
@@ -1318,15 +1412,15 @@ namespace RcAudio
 			string extensionString = string.Empty;
 			StringBuilder filterString = new StringBuilder();
 			AudioHelper.BuildFilterString(_SupportedAllAudioFileTypesList, out extensionString);
-			filterString.Append(string.Format(Resources.ResourceManager.GetString("Audio_AllMusic"),
+			filterString.Append(string.Format(Properties.Resources.ResourceManager.GetString("Audio_AllMusic"),
 				extensionString, extensionString));
 			filterString.Append("|");
 			AudioHelper.BuildFilterString(_SupportedMusicFileTypesList, out extensionString);
-			filterString.Append(string.Format(Resources.ResourceManager.GetString("Audio_MusicFiles"),
+			filterString.Append(string.Format(Properties.Resources.ResourceManager.GetString("Audio_MusicFiles"),
 				extensionString, extensionString));
 			filterString.Append("|");
 			AudioHelper.BuildFilterString(_SupportedPlaylistFileTypesList, out extensionString);
-			filterString.Append(string.Format(Resources.ResourceManager.GetString("Audio_PlaylistFiles"),
+			filterString.Append(string.Format(Properties.Resources.ResourceManager.GetString("Audio_PlaylistFiles"),
 				extensionString, extensionString));
 			openFileDlg.Filter = filterString.ToString();
 			openFileDlg.FilterIndex = 1;
@@ -1404,12 +1498,12 @@ namespace RcAudio
 			UTrace.TraceOut.Info("--Entering FileBurnList_KeyDown()");
 			switch (e.Key)
 			{
-				case Key.Delete:
+				case System.Windows.Input.Key.Delete:
 					_DeleteSelectedTracks();
 					break;
-				case Key.V:
-					if (((Keyboard.GetKeyStates(Key.LeftCtrl) & KeyStates.Down) != KeyStates.Down) && 
-						((Keyboard.GetKeyStates(Key.RightCtrl) & KeyStates.Down) != KeyStates.Down))
+				case System.Windows.Input.Key.V:
+					if (((Keyboard.GetKeyStates(System.Windows.Input.Key.LeftCtrl) & KeyStates.Down) != KeyStates.Down) && 
+						((Keyboard.GetKeyStates(System.Windows.Input.Key.RightCtrl) & KeyStates.Down) != KeyStates.Down))
 						break;
 
 					// Preserve the index so when we paste we end up at the bottom of the list (paste adds to the end)
@@ -1417,17 +1511,17 @@ namespace RcAudio
 					PasteItems();
 					FileBurnList.SelectedIndex = lastSelectedIndex;
 					break;
-				case Key.Add:
+				case System.Windows.Input.Key.Add:
 					// Track down
 					_MoveItems(false);
 					Keyboard.Focus(FileBurnList);
 					break;
-				case Key.Subtract:
+				case System.Windows.Input.Key.Subtract:
 					// Track up
 					_MoveItems(true);
 					Keyboard.Focus(FileBurnList);
 					break;
-				case Key.F2:
+				case System.Windows.Input.Key.F2:
 					EditSelectedTrackInformation();
 					break;
 				default:
@@ -1683,7 +1777,7 @@ namespace RcAudio
 					if ((title == null) || (title.Length == 0))
 					{
 						StringBuilder unknownSongTitle = new StringBuilder();
-						unknownSongTitle.AppendFormat("{0} {1}", Resources.AudioCD_Track, trackDex + 1);
+						unknownSongTitle.AppendFormat("{0} {1}", Properties.Resources.AudioCD_Track, trackDex + 1);
 
 						title = unknownSongTitle.ToString();
 					}
@@ -1859,7 +1953,7 @@ namespace RcAudio
 					if (result != ProjectResultType.OK)
 					{
 						srcDrive.Eject(false);
-						if (PluginMgr.Current.ShowMessageBox(this, Resources.Audio_Insert_AudioDisc, MessageBoxButton.OKCancel, MessageBoxImage.Information) == MessageBoxResult.OK)
+						if (PluginMgr.Current.ShowMessageBox(this, Properties.Resources.Audio_Insert_AudioDisc, MessageBoxButton.OKCancel, MessageBoxImage.Information) == MessageBoxResult.OK)
 						{
 							continueTask = true;
 						}
@@ -1872,7 +1966,7 @@ namespace RcAudio
 				while (continueTask);
 
 				// Release the disc insert media task
-				Marshal.ReleaseComObject(_insertMediaTask);
+				if (Marshal.IsComObject(_insertMediaTask)) Marshal.ReleaseComObject(_insertMediaTask);
 			}
 		}
 
@@ -2130,7 +2224,7 @@ namespace RcAudio
 						}
 
 						QuickFindItem newItem = new QuickFindItem(titleString, track.Length,
-							Resources.AudioCD_Track,
+							Properties.Resources.AudioCD_Track,
 							file, "0", artistString, composerString, discTitle,
 							lookupGenre, file.Substring(0, 3), file);
 						qfItems.Add(newItem);
@@ -2554,13 +2648,13 @@ namespace RcAudio
 					switch (file.Error)
 					{
 						case FileErrorType.BadBackslash:
-							file.ErrorText = string.Format(Resources.ResourceManager.GetString("Audio_ErrorBadMediaPath"), SupportedAllFileTypesList);
+							file.ErrorText = string.Format(Properties.Resources.ResourceManager.GetString("Audio_ErrorBadMediaPath"), SupportedAllFileTypesList);
 							break;
 						case FileErrorType.DrmRightsRevoked:
-							file.ErrorText = string.Format(Resources.ResourceManager.GetString("AudioCD_ErrorDRMRightsRevoked"), RxCertificates.ProductName);
+							file.ErrorText = string.Format(Properties.Resources.ResourceManager.GetString("AudioCD_ErrorDRMRightsRevoked"), RxCertificates.ProductName);
 							break;
 						case FileErrorType.WmaProtected:
-							file.ErrorText = Resources.AudioCD_ErrorWMAProtected;
+							file.ErrorText = Properties.Resources.AudioCD_ErrorWMAProtected;
 							break;
 						case FileErrorType.Invalid:
 							// The single-file form of the message places a line break before the
@@ -2570,12 +2664,12 @@ namespace RcAudio
 								// The inner format turns "{0}" into newline + "{0}". The outer
 								// Format therefore leaves a fresh "{0}" that line 2514 fills with
 								// the supported types. "{{0}}" is the escaped literal placeholder.
-								file.ErrorText = string.Format(Resources.ResourceManager.GetString("Audio_ErrorInvalidFile"), 
+								file.ErrorText = string.Format(Properties.Resources.ResourceManager.GetString("Audio_ErrorInvalidFile"), 
 										string.Format("{0}{{0}}", Environment.NewLine));
 							}
 							else
 							{
-								file.ErrorText = Resources.Audio_ErrorInvalidFile;
+								file.ErrorText = Properties.Resources.Audio_ErrorInvalidFile;
 							}
 							file.ErrorText = string.Format(file.ErrorText, SupportedAllFileTypesList);
 							break;
@@ -2586,13 +2680,13 @@ namespace RcAudio
 					switch (file.ProjectError)
 					{
 						case ProjectResultType.Only99Tracks:
-							file.ErrorText = Resources.AudioCD_Error99Tracks;
+							file.ErrorText = Properties.Resources.AudioCD_Error99Tracks;
 							break;
 						case ProjectResultType.WMAProtected:
-							file.ErrorText = Resources.AudioCD_ErrorWMAProtected;
+							file.ErrorText = Properties.Resources.AudioCD_ErrorWMAProtected;
 							break;
 						case ProjectResultType.Invalid:
-							file.ErrorText = Resources.Audio_ErrorUnknown;
+							file.ErrorText = Properties.Resources.Audio_ErrorUnknown;
 							break;
 					}
 				}
@@ -2718,16 +2812,16 @@ namespace RcAudio
 						// With more than one track selected, each track keeps its own title,
 						// because the dialog title was blanked in GetSelectedTracksInformation.
 						track.SetCDTextJPN(selectedTrackCount > 1 ? titleString : trackInfo.Title,
-							trackInfo.Performer.CompareTo(Resources.AudioCD_MultipleValues) == 0 ? artistString : trackInfo.Performer,
-							trackInfo.Composer.CompareTo(Resources.AudioCD_MultipleValues) == 0 ? composerString : trackInfo.Composer);
+							trackInfo.Performer.CompareTo(Properties.Resources.AudioCD_MultipleValues) == 0 ? artistString : trackInfo.Performer,
+							trackInfo.Composer.CompareTo(Properties.Resources.AudioCD_MultipleValues) == 0 ? composerString : trackInfo.Composer);
 					}
 					else
 					{
 						// Set CDText English
 						track.SetCDTextJPN(string.Empty, string.Empty, string.Empty);
 						track.SetCDText(selectedTrackCount > 1 ? titleString : trackInfo.Title,
-							trackInfo.Performer.CompareTo(Resources.AudioCD_MultipleValues) == 0 ? artistString : trackInfo.Performer,
-							trackInfo.Composer.CompareTo(Resources.AudioCD_MultipleValues) == 0 ? composerString : trackInfo.Composer);
+							trackInfo.Performer.CompareTo(Properties.Resources.AudioCD_MultipleValues) == 0 ? artistString : trackInfo.Performer,
+							trackInfo.Composer.CompareTo(Properties.Resources.AudioCD_MultipleValues) == 0 ? composerString : trackInfo.Composer);
 					}
 
 					track.ISRC = trackInfo.ISRC;
@@ -2797,7 +2891,7 @@ namespace RcAudio
 				{
 					// When performers differ, the field shows the shared "multiple values" text.
 					// On OK, that text means each track keeps its own value.
-					trackInfo.Performer = Resources.AudioCD_MultipleValues;
+					trackInfo.Performer = Properties.Resources.AudioCD_MultipleValues;
 				}
 
 				if (string.IsNullOrEmpty(tpComposer))
@@ -2806,7 +2900,7 @@ namespace RcAudio
 				}
 				else if (tpComposer.CompareTo(trackInfo.Composer) != 0)
 				{
-					trackInfo.Composer = Resources.AudioCD_MultipleValues;
+					trackInfo.Composer = Properties.Resources.AudioCD_MultipleValues;
 				}
 
 				int trackPregapSeconds = (int)DiscTaskHelper.SectorsToSeconds(track.Pregap);

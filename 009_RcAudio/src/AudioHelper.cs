@@ -825,7 +825,7 @@ namespace RcAudio
 
             if (numberOfSamplesTaken > 0)
             {
-                averageSectorsPerSecond = sumOfSectorsPerSecond / numberOfSamplesTaken;
+                averageSectorsPerSecond = (double)sumOfSectorsPerSecond / numberOfSamplesTaken;
             }
 
             return averageSectorsPerSecond;

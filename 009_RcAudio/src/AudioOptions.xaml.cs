@@ -14,7 +14,6 @@ using Valletra.WPF.Utils;
 
 using Category = Valletra.PluginFramework.Category;
 using ISettingsCallback = Valletra.PluginFramework.ISettingsCallback;
-using TreeOptions = Valletra.WPF.Controls.TreeOptions;
 using PluginMgr = Valletra.PluginFramework.PluginMgr;
 
 #endregion

@@ -151,7 +151,7 @@ namespace RcAudio
 			if (QualityCombo.Items.Count == 0)
 			{
 				QualityCombo.Items.Add(new EncoderQualitySetting(cbr, 0));
-				QualityCombo.SelectedItem = 0;
+				QualityCombo.SelectedIndex = 0;
 				QualityCombo.IsEnabled = false;
 			}
 			else

@@ -14,20 +14,14 @@ using System.Xml.Serialization;
 
 using System.Windows.Automation;
 
-using RCPlugin;
 using UTrace;
-using CommUITasks;
-using ParamHelp;
 
 using PelvaNia;
 using PelvaNia.Framework;
-using RcPlugin3;
-using RCPluginFramework;
 
 using Valletra.WPF.Utils;
 using Valletra.WPF.Windows;
 using Valletra.WPF.Windows.Interop;
-using PelvaNia.Resources;
 using Valletra.RCPlugin.RcBurnSupport;
 using Valletra.PluginFramework;
 
@@ -52,6 +46,37 @@ namespace RcAudio
         private int _TickCount;
         private int _IndexOfCurrentlyExtractingTrack;
         #endregion PrivateVar
+
+        /// <summary>
+        /// Creates the rip task and joins the engine, task and list events to the handlers below.
+        /// The destination is the folder saved in ExtractToDir, My Music when none is saved.
+        /// </summary>
+        public ConvertCDTask()
+        {
+            InitializeComponent();
+
+            this._Engine = RxBurnEngine.GetEngine();
+            this._Engine.OnNewMedia += _Engine_OnNewMedia;
+            this._Engine.OnNoMedia += _Engine_OnNoMedia;
+
+            this._ExtractTask = new RCEngineLib.ExtractTrackTaskPxClass();
+            this._ExtractTask.OnFileReplace += _ExtractTask_OnFileReplace;
+            this._ExtractTask.OnExtractTrackStart += _ExtractTask_OnExtractTrackStart;
+            this._DiscTask = this._ExtractTask as RCEngineLib.DiscTaskPx;
+            this._DiscTask.OnCancelled += _DiscTask_OnCancelled;
+            this._DiscTask.OnProgress += _DiscTask_OnProgress;
+            this._DiscTask.OnError += _DiscTask_OnError;
+            this._DiscTask.OnComplete += _DiscTask_OnComplete;
+
+            string extractToDir = Properties.Settings.Default.ExtractToDir;
+            this.DestinationText.Tag = string.IsNullOrEmpty(extractToDir) ? Environment.GetFolderPath(Environment.SpecialFolder.MyMusic) : extractToDir;
+            this.DestinationText.Text = this.SetupOutputPath(false);
+
+            this.DriveCombobox.IsSynchronizedWithCurrentItem = true;
+            this.SelectDefaultDrive();
+            this.DriveCombobox.SelectionChanged += DriveCombobox_SelectionChanged;
+            this.TrackList.SelectionChanged += TrackList_SelectionChanged;
+        }
 
         #region Task_UI_Methods
         private void cmdBindingActivate_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -290,6 +315,78 @@ namespace RcAudio
             PluginMgr.Current.LockUI(false);
         }
 
+        /// <summary>
+        /// Queues the selected tracks of the selected drive, named as the list shows them and
+        /// tagged with the album's artist and title, and starts the rip into the output folder.
+        /// The engine reports the rest through the _DiscTask events.
+        /// </summary>
+        private void RunJobCore()
+        {
+            DriveList theDriveList = this.Resources["MyDriveList"] as DriveList;
+            RCEngineLib.DrivePx drive = theDriveList.GetSelectedDrive();
+            DriveItem driveItem = this.DriveCombobox.SelectedItem as DriveItem;
+            if (driveItem != null)
+            {
+                Properties.Settings.Default.LastReader = driveItem.Description;
+                Properties.Settings.Default.Save();
+            }
+
+            this._ClearPrivateVariables();
+            this._CancelBurn = false;
+            this._ExtractTask.ClearTracks();
+            this._DiscTask.drive = drive;
+            this._DiscTask.EjectWhenDone = false;
+            this._DiscTask.UnlockWhenDone = true;
+
+            try
+            {
+                this._ExtractTask.OutputDirectory = this.SetupOutputPath(true);
+            }
+            catch (Exception e)
+            {
+                TraceOut.Error(e);
+                this.ShowStartupError(RCEngineLib.ProjectResultType.prrErrorWriteFaultBad, this, this._DiscTask);
+                return;
+            }
+
+            RCEngineLib.EncoderType encoderType = Properties.Settings.Default.EncoderType;
+            RCEngineLib.EncoderQuality encoderQuality = (RCEngineLib.EncoderQuality)Properties.Settings.Default.EncoderQuality;
+            string extension = EncodersDecoders.GetEncoderTypeExtension(encoderType);
+            foreach (ConvertTrackInfoItem cur in this.TrackList.Items)
+            {
+                if (!this.TrackList.SelectedItems.Contains(cur))
+                {
+                    continue;
+                }
+                int sourceTrack = cur.TrackNumber - 1;
+                string title = string.IsNullOrEmpty(cur.TrackPx.title) ? cur.DisplayName : cur.TrackPx.title;
+                this._ExtractTask.AddTrack(DiscTaskHelper.TrimBadFileNameChars(string.Format("{0}.{1}", cur.DisplayName, extension)),
+                    sourceTrack, encoderType, encoderQuality);
+                this._ExtractTask.SetTrackTag(sourceTrack, RCEngineLib.TrackTagType.TrackTagTitle, title);
+                this._ExtractTask.SetTrackTag(sourceTrack, RCEngineLib.TrackTagType.TrackTagArtist, this._AlbumArtist);
+                this._ExtractTask.SetTrackTag(sourceTrack, RCEngineLib.TrackTagType.TrackTagAlbum, this._AlbumTitle);
+                this._TotalSectorCount += cur.TrackPx.Length;
+            }
+
+            if (!CommonBurnDlg.TryLockPath(drive, this))
+            {
+                this.EnableControls();
+                return;
+            }
+
+            RCEngineLib.ProjectResultType result = this._DiscTask.Start(RCEngineLib.StartDiscTaskType.StartStartDiscTask);
+            if (result != RCEngineLib.ProjectResultType.OK)
+            {
+                this.ShowStartupError(result, this, this._DiscTask);
+                // Lock, disconnect and data-connection errors leave the error page out; the
+                // controls come back at once then.
+                if (this.TaskUIState != PelvaNia.Framework.TaskUIState.Error)
+                {
+                    this.EnableControls();
+                }
+            }
+        }
+
         long GetKBsNeeded()
         {
             long kbsNeed = 0;
@@ -350,20 +447,20 @@ namespace RcAudio
                  // The out value must be set on every path. This starting value is also what an
                  // error or unknown dialog result leaves in place.
                  replacetype = RCEngineLib.ReplaceResultType.rrtReplaceNone;
-                 RcBurnSupport.FileReplaceDlgResult result = RcBurnSupport.FileReplaceDlg.Show(msg);
+                 FileReplaceDlgResult result = FileReplaceDlg.Show(msg);
                  switch (result)
                  {
-                     case RcBurnSupport.FileReplaceDlgResult.frdResultYes:
+                     case FileReplaceDlgResult.frdResultYes:
                          replacetype = RCEngineLib.ReplaceResultType.rrtReplaceFile;
                          break;
-                     case RcBurnSupport.FileReplaceDlgResult.frdResultNo:
+                     case FileReplaceDlgResult.frdResultNo:
                          replacetype = RCEngineLib.ReplaceResultType.rrtRenameFile;
                          break;
-                     case RcBurnSupport.FileReplaceDlgResult.frdResultCancel:
+                     case FileReplaceDlgResult.frdResultCancel:
                          replacetype = RCEngineLib.ReplaceResultType.rrtCancelTask;
                          break;
                      default:
-                     case RcBurnSupport.FileReplaceDlgResult.frdResultError:
+                     case FileReplaceDlgResult.frdResultError:
                          replacetype = RCEngineLib.ReplaceResultType.rrtReplaceNone;
                          break;
                  }
@@ -503,6 +600,7 @@ namespace RcAudio
         {
 
             ShowErrorInfo(Error, this, this._DiscTask, Error);
+            TaskUIState = PelvaNia.Framework.TaskUIState.Error;
            
         }
 

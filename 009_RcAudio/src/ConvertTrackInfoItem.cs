@@ -1,5 +1,4 @@
 using System.Windows;
-using Valletra.WPF.Controls;
 using RCEngineLib;
 
 namespace RcAudio

@@ -72,9 +72,7 @@ namespace RcAudio
                         break;
 
                     case sortType.Time:
-                        // Time is compared as text, so it sorts by characters, not by duration;
-                        // "10:00" sorts before "9:00".
-                        i = String.Compare(X.Time, Y.Time);
+                        i = X.DurationSeconds.CompareTo(Y.DurationSeconds);
                         break;
 
                     case sortType.Artist:

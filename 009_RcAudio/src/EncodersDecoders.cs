@@ -9,7 +9,6 @@ using Valletra.PluginFramework;
 using Valletra.RCPlugin.RcBurnSupport;
 using RCEngineLib;
 using PelvaNia.Framework;
-using PelvaNia.UX.Commands;
 using Valletra.WPF.Windows;
 
 namespace RcAudio
@@ -173,7 +172,7 @@ namespace RcAudio
                      * This is here because engine uses STA and could otherwise lead to crash. */
 
                     // Release the ExtractTrackTaskPx instance
-                    Marshal.ReleaseComObject(ExtractTask);
+                    if (Marshal.IsComObject(ExtractTask)) Marshal.ReleaseComObject(ExtractTask);
                     #endregion
                 }
 
@@ -281,7 +280,7 @@ namespace RcAudio
                      * This is here because engine uses STA and could otherwise lead to crash. */
 
                     // Release the AudioTaskPx instance
-                    Marshal.ReleaseComObject(AudioTask);
+                    if (Marshal.IsComObject(AudioTask)) Marshal.ReleaseComObject(AudioTask);
                     #endregion
 
                 }
@@ -334,7 +333,8 @@ namespace RcAudio
 
         /// <summary>
         /// Returns true only when this call created the named mutex and got ownership. While the
-        /// field is set, later calls return false and keep waiting until it is released.
+        /// field is set, later calls return false and keep waiting until it is released; a mutex
+        /// held elsewhere is let go, so a later call can take it once it is free.
         /// </summary>
         private static bool RegisterCodecListMutex()
         {
@@ -343,6 +343,12 @@ namespace RcAudio
             if (_CodecListMutex == null)
             {
                 _CodecListMutex = new Mutex(true, "51474890-6C32-45F6-9A94-599C534AD0FA", out result);
+                if (!result)
+                {
+                    // Held elsewhere: not ours, so the next call tries again.
+                    _CodecListMutex.Close();
+                    _CodecListMutex = null;
+                }
             }
 
             return result;

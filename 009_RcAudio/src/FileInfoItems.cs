@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using System.IO;
 
 using RCEngineLib;
-using RcFramework;
 using UTrace;
 
 

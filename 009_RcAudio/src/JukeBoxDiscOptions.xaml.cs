@@ -4,10 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using PelvaNia.Framework;
-using PelvaNia.Framework.Core;
 using Valletra.PluginFramework;
 
-using Valletra.WPF.Converters;
 using Valletra.WPF.Windows.Controls;
 using Valletra.WPF.Utils;
 using Valletra.RCPlugin.RcBurnSupport;

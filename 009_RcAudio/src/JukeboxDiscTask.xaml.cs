@@ -84,6 +84,98 @@ namespace RcAudio
 
 #endregion
 
+#region Constructor
+
+        /// <summary>
+        /// Creates the engine tasks the screen works on and joins their events, the file list and
+        /// QuickFind to the handlers below.
+        /// </summary>
+        public JukeboxDiscTask()
+        {
+            InitializeComponent();
+
+            _EnginePx = RxBurnEngine.GetEngine();
+            _EnginePx.OnNewMedia += _EnginePx_OnNewMedia;
+            _EnginePx.OnNoMedia += _EnginePx_OnNoMedia;
+            _EnginePx.OnReading += _EnginePx_OnReading;
+            AudioHelper.UseWMADRMDll(_EnginePx);
+
+            _PlaylistTask = new RCEngineLib.PlaylistTaskPxClass();
+            _PlaylistTask.OnStart += discTask_OnStart;
+            _PlaylistTask.OnCheckMedia += discTask_OnCheckMedia;
+            _PlaylistTask.OnInsertMedia += discTask_OnInsertMedia;
+            _PlaylistTask.OnProgress += discTask_OnProgress;
+            _PlaylistTask.OnPreEnd += discTask_OnPreEnd;
+            _PlaylistTask.OnComplete += discTask_OnComplete;
+            _PlaylistTask.OnError += discTask_OnError;
+            _PlaylistTask.OnCancelled += discTask_OnCancelled;
+            _PlaylistTask.OnEnd += discTask_OnEnd;
+            _PlaylistTask.OnFileCheckStart += audioTask_OnFileCheckStart;
+            _PlaylistTask.OnFileCheckProgress += audioTask_OnFileCheckProgress;
+            _PlaylistTask.OnFileError += audioTask_OnFileError;
+            _PlaylistTask.OnFileCheckEnd += audioTask_OnFileCheckEnd;
+
+            _ExtractTrackTask = new RCEngineLib.ExtractTrackTaskPxClass();
+            _ExtractTrackTask.OnStart += extractDiscTask_OnStart;
+            _ExtractTrackTask.OnCheckMedia += extractDiscTask_OnCheckMedia;
+            _ExtractTrackTask.OnProgress += extractDiscTask_OnProgress;
+            _ExtractTrackTask.OnPreEnd += extractDiscTask_OnPreEnd;
+            _ExtractTrackTask.OnComplete += extractDiscTask_OnComplete;
+            _ExtractTrackTask.OnError += extractDiscTask_OnError;
+            _ExtractTrackTask.OnCancelled += extractDiscTask_OnCancelled;
+            _ExtractTrackTask.OnEnd += extractDiscTask_OnEnd;
+            _ExtractTrackTask.OnExtractTrackStart += _ExtractTrackTask_OnExtractTrackStart;
+            _ExtractTrackTask.OnFileReplace += _ExtractTrackTask_OnFileReplace;
+
+            _FileItems = new FileInfoItems(_PlaylistTask);
+            _FileItems.OnContainerBusyBegin += _FileItems_OnContainerBusyBegin;
+            _FileItems.OnContainerBusyEnd += _FileItems_OnContainerBusyEnd;
+            _FileItems.ContainerSizeKBChanged += _FileItems_ContainerSizeKBChanged;
+            _FileItemsView = new CollectionViewSource();
+            _FileItemsView.Source = _FileItems.DisplayedFiles;
+            FileBurnList.ItemsSource = _FileItemsView.View;
+
+            _ExtractedFiles = new List<string>();
+            _ExtractedItems = new List<ExtractedTrackItem>();
+            _FilesInError = new FileListItems();
+            _ExtractTaskTempDir = Path.Combine(Path.GetTempPath(), "JukeboxTask");
+            _PostAddCheckFiles = true;
+
+            _SupportedMusicFileTypesList = EncodersDecoders.GetSearchFilterList(EncodersDecoders.DecoderList);
+            _SupportedPlaylistFileTypesList = EncodersDecoders.GetSearchFilterList(EncodersDecoders.PlaylistList);
+            _SupportedAllAudioFileTypesList = EncodersDecoders.GetSearchFilterList(EncodersDecoders.AllAudioList);
+            SupportedAllFileTypesList = EncodersDecoders.GetCommaDelimitedList(EncodersDecoders.GetList(EncodersDecoders.AllAudioList));
+
+            Service labeller = PluginMgr.Current.ServiceList["RcLabeller"];
+            DiscLabeller discLabeller = (labeller != null) ? labeller.GetService(typeof(DiscLabeller)) as DiscLabeller : null;
+            _LabellerInstalled = (discLabeller != null) && discLabeller.IsInstalled;
+
+            _DriveList = new DriveList();
+            DriveCombobox.ItemsSource = _DriveList;
+            DriveCombobox.DisplayMemberPath = "Description";
+            DriveCombobox.IsSynchronizedWithCurrentItem = true;
+            DriveCombobox.SelectionChanged += DriveCombobox_SelectionChanged;
+            BitBudgetFooter.ProjectType = BitBudgetFooterControl.ProjectTypes.BBBC_Jukebox;
+            BitBudgetFooter.SetDriveList(_DriveList);
+
+            QFToggle.Visibility = MyPlugin.ShowQuickFind ? Visibility.Visible : Visibility.Collapsed;
+            QFToggle.Click += QFToggle_Click;
+            QuickFindCtrl.TaskUI = this;
+            QuickFindCtrl.OnQuickFindAdding += _QuickFindAddEvent;
+            QuickFindCtrl.OnQuickFindInsertAudioCD += _QuickFindInsertAudioCD;
+
+            MainUIGrid.SizeChanged += MainUIGrid_SizeChanged;
+            FileBurnList.DragOver += FileBurnList_DragOver;
+            FileBurnList.Drop += FileBurnList_Drop;
+            FileBurnList.KeyDown += FileBurnList_KeyDown;
+            FileBurnList.SelectionChanged += FileBurnList_SelectionChanged;
+
+            UpdateDelUpDwnBtns();
+            UpdateDiscTypeInfo();
+        }
+
+#endregion
+
 #region Destructor
 
         // Destructor
@@ -694,7 +786,7 @@ namespace RcAudio
                 if (discLabellerService != null && discLabellerService.IsInstalled)
                 {
                     int files; int folders; int kbyte;
-                    _PlaylistTask.fileContainer.GetCounts(out files, out folders, out kbyte);
+                    _PlaylistTask.fileContainer.GetCounts(out folders, out files, out kbyte);
 
                     // Prepare data to be sent to the labeler plugin
                     discLabellerService.DiscTitle = RcAudio.Properties.Resources.Jukebox_DefaultDiscTitle;
@@ -798,7 +890,7 @@ namespace RcAudio
                     str,
                     MessageBoxButton.YesNo, 
                     MessageBoxImage.Question, 
-                    ref dontShowDlgAgain);
+                    out dontShowDlgAgain);
                 
                 // The "don't show again" choice is saved even when the user answers No.
                 if (dontShowDlgAgain == true)
@@ -1510,7 +1602,7 @@ namespace RcAudio
 
                 // The insert task is a COM object created here, so it is released explicitly
                 // instead of waiting for finalisation.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(aInsertMediaTask);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(aInsertMediaTask)) System.Runtime.InteropServices.Marshal.ReleaseComObject(aInsertMediaTask);
             }
         }
 
@@ -1519,18 +1611,18 @@ namespace RcAudio
             UTrace.TraceOut.Info("--Entering FileBurnList_KeyDown()");
             switch (e.Key)
             {
-                case Key.Delete:
+                case System.Windows.Input.Key.Delete:
                     {
                         _DeleteSelectedTracks();
                     }
                     break;
 
-                case Key.V:
+                case System.Windows.Input.Key.V:
                     {
                         // Paste happens only with Ctrl+V from either Ctrl key; V alone does
                         // nothing. The selection is kept across the paste.
-                        if ((Keyboard.GetKeyStates(Key.LeftCtrl) & KeyStates.Down) == KeyStates.Down ||
-                            (Keyboard.GetKeyStates(Key.RightCtrl) & KeyStates.Down) == KeyStates.Down)
+                        if ((Keyboard.GetKeyStates(System.Windows.Input.Key.LeftCtrl) & KeyStates.Down) == KeyStates.Down ||
+                            (Keyboard.GetKeyStates(System.Windows.Input.Key.RightCtrl) & KeyStates.Down) == KeyStates.Down)
                         {
                             int prevSelectedIndex = FileBurnList.SelectedIndex;
                             PasteItems();
@@ -1541,21 +1633,21 @@ namespace RcAudio
 
                 // Keypad plus moves the selected item down and minus moves it up, matching the
                 // order of the list.
-                case Key.Add:
+                case System.Windows.Input.Key.Add:
                     {
                         _MoveItems(false);
                         Keyboard.Focus(FileBurnList);
                     }
                     break;
 
-                case Key.Subtract:
+                case System.Windows.Input.Key.Subtract:
                     {
                         _MoveItems(true);
                         Keyboard.Focus(FileBurnList);
                     }
                     break;
 
-                case Key.Separator:
+                case System.Windows.Input.Key.Separator:
                     break;
             }
             UTrace.TraceOut.Info("--Leaving FileBurnList_KeyDown()");

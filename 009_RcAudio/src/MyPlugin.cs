@@ -2,22 +2,10 @@ using System;
 using System.Configuration;
 using System.Windows;
 using Valletra.PluginFramework;
-using Valletra.WPF.Controls.Converters;
 using PelvaNia.Framework;
-using PelvaNia.HostViewModels;
-using PelvaNia.HostViewServices;
-using PelvaNia.NavHostViewServices;
-using PelvaNia.PluginViewModels;
-using PelvaNia.ViewServices;
-using RcLabellerSupport;
-using PelvaNia.MediaModel;
-using RcSearchSupport.RcAudio;
-
-using RcHV.Shells;
-
-using PelvaNia.Framework.DataProviders;
-using PelvaNia.UserControls;
 using System.Windows.Input;
+
+[assembly: PluginClassType(typeof(RcAudio.MyPlugin))]
  
 namespace RcAudio
 {

@@ -35,13 +35,13 @@ namespace RcAudio
             if (!_Exiting)
             {
                 UTrace.TraceOut.Info("Preloading EncoderList.");
-                EncodersDecoders encoders = EncodersDecoders.EncoderList;
+                CodecInfo[] encoders = EncodersDecoders.EncoderList;
                 UTrace.TraceOut.Info("Preloading EncoderList Finished.");
             }
             if (!_Exiting)
             {
                 UTrace.TraceOut.Info("Preloading DecoderList.");
-                EncodersDecoders decoders = EncodersDecoders.DecoderList; 
+                CodecInfo[] decoders = EncodersDecoders.DecoderList; 
                 UTrace.TraceOut.Info("Preloading DecoderList Finished.");
             }
         }

@@ -68,6 +68,65 @@ namespace RcAudio
         #region Public_Methods
 
         /// <summary>
+        /// Builds the lists the views show and joins the controls, the drives, the engine's media
+        /// events and the search service (when one runs) to the handlers below. The library is
+        /// read once the pane is first loaded.
+        /// </summary>
+        public QuickFind()
+        {
+            InitializeComponent();
+
+            _QuickFindItemsDisplayed = new ObservableCollection<QuickFindItem>();
+            _QuickFindPlaylistItemsDisplayed = new ObservableCollection<QuickFindItem>();
+            _DriveItems = new ObservableCollection<QuickFindItem>();
+            _WrapperQuickFindCollection = new DispatchingCollection<ObservableCollection<QuickFindItem>, QuickFindItem>(_QuickFindItemsDisplayed, Dispatcher);
+            _WrapperQuickFindPlaylistCollection = new DispatchingCollection<ObservableCollection<QuickFindItem>, QuickFindItem>(_QuickFindPlaylistItemsDisplayed, Dispatcher);
+            _QuickFindData = new QuickFindData(CollectionViewSource.GetDefaultView(_QuickFindItemsDisplayed));
+
+            _DragMgr = new ListViewDragSourceManager(_ListViewQuickFind);
+            _DragMgr.PrePerformDragOperation += ExtractFilesFromItemsSelection;
+
+            _QuickFindViewCombo.SelectionChanged += _QuickFindViewCombo_SelectionChanged;
+            _ListViewQuickFind.SelectionChanged += _ListViewQuickFind_SelectionChanged;
+            _ListViewQuickFind.MouseDoubleClick += _ListViewQuickFind_MouseDoubleClick;
+            _ListViewQuickFind.PreviewMouseLeftButtonDown += _ListViewQuickFind_MouseLeftButtonDown;
+            _SearchText.KeyUp += _SearchText_KeyUp;
+            _AddFromLibrary.Click += _AddFromLibrary_Click;
+            _Settings.Click += _Setting_Click;
+            _PreviewTrack.Click += _PreviewTrack_Click;
+            (Resources["MyDriveList"] as DriveList).CollectionChanged += _DriveList_CollectionChanged;
+            Properties.Settings.Default.PropertyChanged += Default_PropertyChanged;
+
+            _Engine = RxBurnEngine.GetEngine();
+            _Engine.OnNewMedia += _Engine_OnNewMedia;
+            _Engine.OnNoMedia += _Engine_OnNoMedia;
+
+            Service searchReg = PluginMgr.Current.ServiceList["RcSearch"];
+            ISearchService searchService = (searchReg != null) ? searchReg.GetService(typeof(RCSearchService)) as ISearchService : null;
+            if (searchService != null)
+            {
+                searchService.OnQueryMediaItemsCompleted += OnQueryMediaItemsCompleted;
+                searchService.OnMediaItemsDestroyed += OnMediaItemsDestroyed;
+                searchService.OnMediaItemsChanged += OnMediaItemsChanged;
+            }
+
+            RoutedEventHandler firstLoad = null;
+            firstLoad = delegate
+            {
+                Loaded -= firstLoad;
+                if (searchService != null)
+                {
+                    _RefreshQuickFind();
+                }
+                else
+                {
+                    _SetupQuickfindUIElements(Dispatcher);
+                }
+            };
+            Loaded += firstLoad;
+        }
+
+        /// <summary>
         /// Override OnInitialize to store the decoder extensions
         /// </summary>
         /// <param name="e"></param>
@@ -673,29 +732,28 @@ namespace RcAudio
                         // The ID3v1 fallback runs only for files whose extension matches the MP3
                         // encoder extension and only when the WM editor gave no tags. Compared
                         // case-insensitively, without the leading dot.
-                        if (!bTagRetrieved && string.Compare(itemCopy.FileExtension.Substring(itemCopy.FileExtension.LastIndexOf(".") + 1),
+                        if (!bTagRetrieved && fileInfo.Length >= 128 && string.Compare(itemCopy.FileExtension.Substring(itemCopy.FileExtension.LastIndexOf(".") + 1),
                                                            EncodersDecoders.GetEncoderTypeExtension(EncoderType.MP3E), true) == 0)
                         {
                             // ID3 version 1 tag
                             using (BinaryReader reader = new BinaryReader(File.OpenRead(itemCopy.Filename)))
                             {
                                 // An ID3v1 tag occupies the final 128 bytes of the file, starting
-                                // with the three ASCII bytes "TAG". A file shorter than 128 bytes
-                                // makes this seek throw, and nothing here catches it.
+                                // with the three ASCII bytes "TAG".
                                 reader.BaseStream.Seek(-128, SeekOrigin.End);
                                 Byte[] byteToRead = reader.ReadBytes(3);
                                 if (Encoding.ASCII.GetString(byteToRead).Equals("TAG"))
                                 {
-                                    // Title, artist and album are fixed 30-byte ASCII fields, so
-                                    // values keep any padding bytes up to 30 characters.
+                                    // Title, artist and album are fixed 30-byte ASCII fields,
+                                    // padded with NULs or spaces.
                                     byteToRead = reader.ReadBytes(30);
-                                    itemCopy.Name = Encoding.ASCII.GetString(byteToRead);
+                                    itemCopy.Name = Encoding.ASCII.GetString(byteToRead).TrimEnd('\0', ' ');
 
                                     byteToRead = reader.ReadBytes(30);
-                                    itemCopy.Artist = Encoding.ASCII.GetString(byteToRead);
+                                    itemCopy.Artist = Encoding.ASCII.GetString(byteToRead).TrimEnd('\0', ' ');
 
                                     byteToRead = reader.ReadBytes(30);
-                                    itemCopy.Album = Encoding.ASCII.GetString(byteToRead);
+                                    itemCopy.Album = Encoding.ASCII.GetString(byteToRead).TrimEnd('\0', ' ');
 
                                     // Skips the 4-byte year and 30-byte comment fields to reach
                                     // the genre byte.
@@ -737,7 +795,7 @@ namespace RcAudio
 
                         // Released after both success and a caught failure, so the COM engine
                         // object does not stay alive until finalisation.
-                        Marshal.ReleaseComObject(task);
+                        if (Marshal.IsComObject(task)) Marshal.ReleaseComObject(task);
                     }
                     // Falls back to the file name without directory or extension, e.g.
                     // "C:\Music\song.mp3" becomes "song". A name with no dot makes LastIndexOf

@@ -16,7 +16,8 @@ namespace RcAudio
          public enum HolderType
          {
              HT_GroupHeader,
-             HT_GroupItem
+             HT_GroupItem,
+             HT_RootItem = HT_GroupHeader
          };
 
          private QuickFindItem _Value = null;

@@ -3,17 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using Valletra.RCPlugin.RcBurnSupport;
 using System.Windows;
-using PelvaNia.Framework.Core;
 using Valletra.WPF.Windows.Controls;
-using Valletra.WPF.Converters;
 using Valletra.RCPlugin.RcSearchSupport;
-using PelvaNia.Framework.QuickSearch;
 using Valletra.PluginFramework;
-using Valletra.PluginFramework.Services;
-using RcLabellerSupport;
 using Valletra.WPF.Windows;
-using RcLabellerSupport.ProjectModel;
-using Valletra.WPF.Mvvm;
     
 namespace RcAudio
 {

@@ -7,15 +7,11 @@ using System.Windows.Data;
 using System.Windows.Input;
 
 using PelvaNia.Framework;
-using PelvaNia.Framework.Core;
 using Valletra.PluginFramework;
 
-using Valletra.WPF.Converters;
-using Valletra.WPF.Utils.Interfaces;
 using Valletra.WPF.Utils;
 using Valletra.WPF.Windows.Controls;
 using Valletra.RCPlugin.RcBurnSupport;
-using PelvaNia.Framework.QuickSearch;
 using System.Collections;
 
 namespace RcAudio

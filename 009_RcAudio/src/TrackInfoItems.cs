@@ -20,6 +20,8 @@ namespace RcAudio
     /// </summary>
     public delegate void FileContainerBusyBeginEventHandler();
     public delegate void FileContainerBusyEndEventHandler();
+    public delegate void TrackContainerBusyBeginEventHandler();
+    public delegate void TrackContainerBusyEndEventHandler();
 
     public class ContainerSizeSectorsChangedEventArgs : EventArgs
     {
@@ -405,7 +407,7 @@ namespace RcAudio
             int iPregap;
             // A missing or non-numeric value gives a pregap of 0.
             Int32.TryParse(tiIndex, out iPregap);
-            track.Pregap = iPregap;   //Index -->Pregap already seconds
+            track.Pregap = (int)DiscTaskHelper.SecondsToSectors(iPregap);   // the project keeps the pregap in seconds
             try
             {
                 prt = AddFileToAudioTask(ref track);

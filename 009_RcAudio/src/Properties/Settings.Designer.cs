@@ -133,7 +133,7 @@ namespace RcAudio.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("ENCODER_MP3")]
+        [global::System.Configuration.DefaultSettingValueAttribute("ET_MP3")]
         public global::RCEngineLib.EncoderType EncoderType {
             get {
                 return ((global::RCEngineLib.EncoderType)(this["EncoderType"]));
