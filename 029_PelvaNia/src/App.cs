@@ -238,6 +238,8 @@ namespace PelvaNia
 			Valletra.PluginFramework.PluginMgr.Current.PluginRegistryKey = @"Software\Valletra\ValletraCentral70\Plugins";
 			string appExecutablePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			Valletra.PluginFramework.PluginMgr.Current.PluginDirectory = Path.Combine(appExecutablePath, "Plugins");
+			// The program's own menu tasks and General options page (PluginMgr.xaml) come first.
+			PluginMgr.Current.AddPlugin( Current.Resources[ "PelvaNiaPlugin" ] as Plugin );
 			StandalonePluginDefinition spd = FindStandalonePluginDefinition();
 			bool hasStandalonePlugin = false;
 			if( spd.IsValid )
@@ -255,6 +257,7 @@ namespace PelvaNia
 			// services
 			DateTime startingServicesTime = DateTime.Now;
 			UTrace.TraceOut.Info(string.Format("{0} Startup Plugin Services (AtStartup) ", startingServicesTime)  );
+			PluginMgr.Current.StartupServices( StartupKind.AtStartup );
 			UTrace.TraceOut.Info(string.Format("{0} seconds elapsed starting services.", (DateTime.Now - startingServicesTime).TotalSeconds)  );
 
 
@@ -315,6 +318,7 @@ namespace PelvaNia
 			// services
 			startingServicesTime = DateTime.Now;
             UTrace.TraceOut.Info(string.Format("{0} Startup Plugin Services (AfterStartup)", startingServicesTime) );
+			PluginMgr.Current.StartupServices( StartupKind.AfterStartup );
 			
 			UTrace.TraceOut.Info(string.Format("{0} seconds elapsed Startup Plugin Services (AfterStartup)", (DateTime.Now - startingServicesTime).TotalSeconds) );
 

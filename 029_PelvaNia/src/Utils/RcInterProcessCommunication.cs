@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
@@ -37,7 +38,8 @@ namespace PelvaNia.Utils
 
                 RcRemoteObj remote = (RcRemoteObj)Activator.GetObject(typeof(RcRemoteObj),ServerObjectUrl);
 
-                remote.ProcessCommandLineArgs(Environment.GetCommandLineArgs());
+                // Without the program path, as the first copy parses its own arguments.
+                remote.ProcessCommandLineArgs(Environment.GetCommandLineArgs().Skip(1).ToArray());
             }
             catch (Exception e)
             {
