@@ -7,13 +7,14 @@ using System.Windows.Controls.Primitives;
 using System.IO;
 using System.Windows.Media.Animation;
 using UTrace;
-using RxRecorders;
 using System.Windows.Threading;
 using Valletra.WPF.Windows.Controls;
 using PelvaNia.Framework;
-using AudioToolkit;
 using System.Windows.Interop;
 using PelvaNia;
+using Microsoft.Win32.SafeHandles;
+using System.ComponentModel;
+using System.Threading;
 
 using Forms = System.Windows.Forms;
 
@@ -82,15 +83,15 @@ namespace RcData
 
 
         /// <summary>
-        /// Checks the saved setting, not the displayed text. OK is disabled only when the image
-        /// option is chosen and the saved file is empty or no longer exists.
+        /// Checks the file shown in the path box. OK is disabled only when the image option is
+        /// chosen and that file is empty or no longer exists.
         /// </summary>
         void ValidateImagePath()
         {
             if (BootableImage.IsChecked == true)
             {
-                if (string.IsNullOrEmpty(Properties.Settings.Default.LastImageFile) || 
-                    !File.Exists(Properties.Settings.Default.LastImageFile) )
+                if (string.IsNullOrEmpty(ImagePath.Text) || 
+                    !File.Exists(ImagePath.Text) )
                 {
                     OKButton.IsEnabled = false;
                     return;
@@ -131,7 +132,7 @@ namespace RcData
 
             if (dlg.ShowDialog() == Forms.DialogResult.OK)
             {
-                // Saved at once because validation reads the setting rather than the text box.
+                // Saved at once, so the next dialog starts with this file.
                 Properties.Settings.Default.LastImageFile = dlg.FileName;
                 Properties.Settings.Default.Save();
 
@@ -176,6 +177,100 @@ namespace RcData
             }
         }
 
+
+        const uint GENERIC_READ = 0x80000000;
+        const uint FILE_SHARE_READ_WRITE = 0x3;
+        const uint OPEN_EXISTING = 3;
+        const uint IOCTL_DISK_GET_DRIVE_GEOMETRY = 0x70000;
+        const int SectorsPerRead = 18;
+
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        static extern SafeFileHandle CreateFile(string fileName, uint access, uint share, IntPtr security, uint creation, uint flags, IntPtr template);
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        static extern bool DeviceIoControl(SafeFileHandle device, uint code, IntPtr inBuffer, int inSize, [Out] int[] outBuffer, int outSize, out int returned, IntPtr overlapped);
+
+        /// <summary>
+        /// Reads the chosen drive, sector by sector, into a temporary image on a thread of its own.
+        /// Each read is reported to test_OnProgress on this dialog's thread, whose cancel stops the
+        /// reading. A finished image's path goes into ImagePath, where the caller reads it.
+        /// </summary>
+        void CreateFloppyImage()
+        {
+            _RunningImageJob = true;
+            _CancelImageJob = false;
+            ShowProgress();
+
+            string image = GetTempImageName();
+            string device = @"\\.\" + _FirstFloppy.TrimEnd('\\');
+            Thread reader = new Thread(delegate()
+            {
+                Exception error = null;
+                bool cancel = false;
+                try
+                {
+                    using (SafeFileHandle handle = CreateFile(device, GENERIC_READ, FILE_SHARE_READ_WRITE, IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero))
+                    {
+                        // DISK_GEOMETRY: cylinders (two ints), media type, tracks per cylinder,
+                        // sectors per track, bytes per sector.
+                        int[] geometry = new int[6];
+                        int returned;
+                        if (handle.IsInvalid || !DeviceIoControl(handle, IOCTL_DISK_GET_DRIVE_GEOMETRY, IntPtr.Zero, 0, geometry, 24, out returned, IntPtr.Zero))
+                            throw new Win32Exception();
+
+                        int totalSectors = (int)(((uint)geometry[0] | ((long)geometry[1] << 32)) * geometry[3] * geometry[4]);
+                        int sectorSize = geometry[5];
+                        byte[] buffer = new byte[SectorsPerRead * sectorSize];
+                        using (FileStream source = new FileStream(handle, FileAccess.Read, 1))
+                        using (FileStream target = File.Create(image))
+                        {
+                            int sector = 0;
+                            while (sector < totalSectors && !cancel)
+                            {
+                                int count = Math.Min(SectorsPerRead, totalSectors - sector);
+                                int read = source.Read(buffer, 0, count * sectorSize);
+                                if (read != count * sectorSize)
+                                    throw new IOException(string.Format(Properties.Resources.ResourceManager.GetString("StrSectorsRead"), sector, totalSectors));
+                                target.Write(buffer, 0, read);
+                                sector += count;
+                                Dispatcher.Invoke(new Action(delegate { test_OnProgress(sector, totalSectors, out cancel); }));
+                            }
+                        }
+                    }
+                }
+                catch (Exception exc)
+                {
+                    error = exc;
+                }
+                Dispatcher.BeginInvoke(new Action(delegate { FloppyImageDone(image, error, cancel); }));
+            });
+            reader.IsBackground = true;
+            reader.Start();
+        }
+
+        /// <summary>
+        /// A finished image waits for OK; a failed or cancelled one is deleted and the choice is
+        /// offered again.
+        /// </summary>
+        void FloppyImageDone(string image, Exception error, bool cancel)
+        {
+            if (error == null && !cancel)
+            {
+                ImagePath.Text = image;
+                DisplayOKSuccess();
+                return;
+            }
+
+            if (error != null)
+            {
+                TraceOut.Error(error);
+                Valletra.WPF.Windows.MessageBoxWindow.Show(RxCertificates.ProductName, error.Message, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            if (File.Exists(image))
+                File.Delete(image);
+            _RunningImageJob = false;
+            ShowImageSelection();
+        }
 
         /// <summary>
         /// After this, the next OK click takes the finished-job branch.

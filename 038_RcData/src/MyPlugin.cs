@@ -8,6 +8,8 @@ using Valletra.WPF.Windows;
 
 using PelvaNia.Framework;
 
+[assembly: PluginClassType(typeof(RcData.MyPlugin))]
+
 namespace RcData
 {
     /// <summary>
