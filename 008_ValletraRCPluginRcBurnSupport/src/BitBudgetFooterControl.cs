@@ -34,7 +34,7 @@ namespace Valletra.RCPlugin.RcBurnSupport
       {
          Loaded += new RoutedEventHandler(BitBudgetFooterControl_Loaded);
          _EngineService = RCEngineService.Current;
-         _EnginePx = _EngineService.GetService(typeof(EnginePxClass)) as EnginePx;
+         _EnginePx = RxBurnEngine.GetEngine();
          _EnginePx.OnNoMedia += new DriveEventHandler(_EnginePx_OnNoMedia);
          _EnginePx.OnNewMedia += new DriveEventHandler(_EnginePx_OnNewMedia);
          _EngineService.OnAdvancedOptionsChanged += new AdvancedOptionsChangedHandler(_EngineService_OnAdvancedOptionsChanged);

@@ -49,7 +49,7 @@ namespace Valletra.RCPlugin.RcBurnSupport
 
         public DriveList()
         {
-            _EnginePx = PluginMgr.Current.ServiceList["RCEngine"].GetService(typeof(EnginePxClass)) as EnginePx;
+            _EnginePx = RxBurnEngine.GetEngine();
             for (int i = 0; i < _EnginePx.DriveCount; i++)
             {
                 DrivePx drive = _EnginePx.get_drive(i);

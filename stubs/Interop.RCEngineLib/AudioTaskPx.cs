@@ -237,7 +237,7 @@ namespace RCEngineLib
                 return result;
             }
             DiscPx target = drive.get_Disc(DiscInfoType.DiscInfoCurrent);
-            if (target.Free < sectors)
+            if (target.Free < sectors && !Overburn)
             {
                 TaskSectorSizeFromTooFullError = (int)(sectors - target.Free);
                 return ProjectResultType.TE_NoDestSpace;

@@ -249,6 +249,9 @@ namespace RCEngineLib
         {
         }
 
+        /// <summary>Writes a project larger than the disc's free space (a folder has room for it).</summary>
+        public bool Overburn { get; set; }
+
         /// <summary>The media to ask for, or 0 when the disc suits. audio: only a CD will do.</summary>
         protected NeedMediaType MissingBlankMedia(DiscPx disc, long sectors, bool audio)
         {

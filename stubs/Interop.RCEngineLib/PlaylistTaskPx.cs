@@ -415,7 +415,7 @@ namespace RCEngineLib
                 return result;
             }
             DiscPx target = drive.get_Disc(DiscInfoType.DiscInfoCurrent);
-            if (target.Free < sectors)
+            if (target.Free < sectors && !Overburn)
             {
                 TaskKBSizeFromTooFullError = (sectors - target.Free) * 2;
                 return ProjectResultType.TE_NoDestSpace;

@@ -24,5 +24,17 @@ namespace RcBurnSupport.Properties {
                 this["EnableAcousticAlert"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool EnableOverburn {
+            get {
+                return ((bool)(this["EnableOverburn"]));
+            }
+            set {
+                this["EnableOverburn"] = value;
+            }
+        }
     }
 }
