@@ -490,6 +490,8 @@ namespace Valletra.PluginFramework
         public static void SavePluginsInforIntoFiles()
         {
             Framework.UTrace.TraceOut.Info("Begin to save attributes of all plugins into plugins information files.");
+            // Only a saving load sets _PluginInfor, so a scan that found no plugin has none yet.
+            if (_PluginInfor == null) _PluginInfor = new PluginInformation();
             PluginsInforDataset.WriteXml(_PluginInfor.PluginsInforFileFullName, XmlWriteMode.WriteSchema);
             IconsInforDataset.WriteXml(_PluginInfor.IconsInforFileFullName, XmlWriteMode.WriteSchema);
             Framework.UTrace.TraceOut.Info("End to save attributes of all plugins into plugins information files.");
