@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Google.GData.Client;
+using Google.YouTube;
+using GoogleWebServices;
+using ShareAPI;
+using Xunit;
+
+namespace PelvaNia.Tests.Share
+{
+    public class YouTubeTests
+    {
+        private readonly LocalGoogleServer server = StandIns.Server;
+        private readonly List<int> progress = new List<int>();
+        private readonly List<string> completed = new List<string>();
+        private readonly ManualResetEvent done = new ManualResetEvent(false);
+
+        private UploadToYoutube NewUploader()
+        {
+            return new UploadToYoutube((s, p) => { lock (progress) progress.Add(p); }, s => { completed.Add(s); done.Set(); });
+        }
+
+        /// <summary>
+        /// What Login does once its (WPF) ClientLogin dialog got a token from GetUserToken.
+        /// </summary>
+        private static void SignIn(UploadToYoutube yt, string user, string password)
+        {
+            string token = yt.GetUserToken(user, password);
+            Assert.NotNull(token);
+            ClientLoginAuthenticator auth = new ClientLoginAuthenticator("test", ServiceNames.YouTube, new GDataCredentials(user, password));
+            auth.DeveloperKey = "dev-key";
+            foreach (var field in new Dictionary<string, object> { { "mToken", token }, { "mUser", user }, { "youTubeAuthenticator", auth },
+                { "mRequest", new YouTubeRequest(new YouTubeRequestSettings("test", "dev-key", user, password)) } })
+            {
+                typeof(UploadToYoutube).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(yt, field.Value);
+            }
+        }
+
+        [Fact]
+        public void SignInAndChunkedUploadWithProgress()
+        {
+            Account dana = server.AddAccount("dana@example.org", "secret&1", "Dana");
+            UploadToYoutube yt = NewUploader();
+            Assert.Null(yt.GetUserToken("dana@example.org", "wrong"));
+            Assert.False(yt.IsLogined());
+            SignIn(yt, "dana@example.org", "secret&1");
+            Assert.True(yt.IsLogined());
+            Assert.Equal("dana@example.org", yt.UserName);
+
+            string clip = StandIns.File("clip.mp4", 300000);
+            YoutubeItem item = new YoutubeItem(clip, "My <clip>", "At home", "home,cats", true, new ShareAPI.Category("Film", "Film"));
+            Assert.Equal(fsUploadResult.UPLOADING, yt.Upload(item, true));
+            Assert.True(done.WaitOne(20000));
+            Assert.Equal(new[] { "Upload completed" }, completed);
+            Assert.Equal(100, progress.Last());
+            Assert.True(progress.Count > 1);
+
+            Media video = dana.Videos.Single();
+            Assert.Equal(File.ReadAllBytes(clip), video.Data);
+            Assert.Contains("<media:title type='plain'>My &lt;clip&gt;</media:title>", video.Entry);
+            Assert.Contains(">Film</media:category>", video.Entry);
+            Assert.Contains("<yt:private/>", video.Entry);
+        }
+
+        [Fact]
+        public void RefusedUploadReportsFail()
+        {
+            Account eve = server.AddAccount("eve@example.org", "pw", "Eve");
+            UploadToYoutube yt = NewUploader();
+            SignIn(yt, "eve@example.org", "pw");
+            server.Accounts.Remove(eve);
+            Assert.Equal(fsUploadResult.UPLOADING, yt.Upload(new UploadItem(StandIns.File("c.avi", 1000), true), true));
+            Assert.True(done.WaitOne(20000));
+            Assert.Equal(new[] { "Upload fail" }, completed);
+        }
+
+        [Fact]
+        public void CategoriesAreTheAssignableOnes()
+        {
+            Assert.Equal(new[] { "Film", "Music" }, ShareAPI.Category.GetCategories().Select(c => c.cat));
+            Assert.Equal("Film & Animation", ShareAPI.Category.GetCategories()[0].ToString());
+        }
+    }
+}
