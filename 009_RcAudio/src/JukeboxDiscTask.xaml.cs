@@ -1789,7 +1789,7 @@ namespace RcAudio
                 // Folders from QuickFind are appended after the items already in the list.
                 // dirDisplacement counts only folders, so each new folder lands at the next index
                 // after the previous one.
-                int startingIndex = FileBurnList.Items.Count;
+                int startingIndex = _PlaylistTask.ItemCount;
 
                 List<string> currDirFileList = new List<string>();
 
@@ -2114,6 +2114,7 @@ namespace RcAudio
                                     item.Name = pTrack.title;
                                 }
                                 item.Filename = file;
+                                item.SectorsDuration = pTrack.Length;
                                 
                                 newWorkItems.Add(item);
                             }

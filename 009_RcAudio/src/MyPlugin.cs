@@ -6,6 +6,7 @@ using PelvaNia.Framework;
 using System.Windows.Input;
 
 [assembly: PluginClassType(typeof(RcAudio.MyPlugin))]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("PelvaNia.Tests")]
  
 namespace RcAudio
 {
