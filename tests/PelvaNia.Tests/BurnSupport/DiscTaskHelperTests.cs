@@ -4,7 +4,12 @@ using Xunit;
 
 namespace PelvaNia.Tests.BurnSupport
 {
-    /// <summary>DiscTaskHelper's size, time and name rules and the disc and drive texts it builds.</summary>
+    /// <summary>
+    /// DiscTaskHelper's size, time and name rules and the disc and drive texts it builds. The media
+    /// test changes the engine's shared first drive for a moment, so no other test runs meanwhile.
+    /// </summary>
+    [CollectionDefinition("RCEngine drive", DisableParallelization = true)]
+    [Collection("RCEngine drive")]
     public class DiscTaskHelperTests
     {
         [Fact]
