@@ -311,11 +311,11 @@ namespace RcAudio
                 {
                     ListSortDirection direction;
 
-                    // A newly clicked header starts from whatever direction the last header ended
-                    // with, because the toggle below runs on every click.
+                    // A newly clicked header starts ascending: the toggle below flips it from
+                    // descending.
                     if (headerClicked != _lastHeaderClicked)
                     {
-                        direction = ListSortDirection.Ascending;
+                        _lastDirection = ListSortDirection.Descending;
                     }
                     if (_lastDirection == ListSortDirection.Ascending)
                     {
