@@ -83,8 +83,20 @@ namespace GoogleWebServices
         }
 
         public string BaseUrl { get; private set; }
-        public List<Account> Accounts = new List<Account>();
-        public List<ReceivedRequest> Received = new List<ReceivedRequest>();
+        public readonly List<Account> Accounts = new List<Account>();
+        private readonly List<ReceivedRequest> received = new List<ReceivedRequest>();
+
+        /// <summary>Every request received so far, in order.</summary>
+        public ReceivedRequest[] Received
+        {
+            get
+            {
+                lock (sync)
+                {
+                    return received.ToArray();
+                }
+            }
+        }
 
         /// <summary>term, label and whether it can be chosen for an upload.</summary>
         public List<Tuple<string, string, bool>> Categories = new List<Tuple<string, string, bool>>();
@@ -101,6 +113,15 @@ namespace GoogleWebServices
             }
 
             return a;
+        }
+
+        /// <summary>Closes the account, as when it is deleted.</summary>
+        public void RemoveAccount(Account account)
+        {
+            lock (sync)
+            {
+                Accounts.Remove(account);
+            }
         }
 
         /// <summary>Makes an access token invalid, as when it times out.</summary>
@@ -155,7 +176,7 @@ namespace GoogleWebServices
             ReceivedRequest r = new ReceivedRequest { Method = req.HttpMethod, Url = req.Url.PathAndQuery, Headers = new NameValueCollection(req.Headers), Body = body.ToArray() };
             lock (sync)
             {
-                Received.Add(r);
+                received.Add(r);
                 Route(ctx, r, req.Url.AbsolutePath.TrimEnd('/'));
             }
         }

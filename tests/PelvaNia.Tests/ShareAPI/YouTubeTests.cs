@@ -71,7 +71,7 @@ namespace PelvaNia.Tests.Share
             Account eve = server.AddAccount("eve@example.org", "pw", "Eve");
             UploadToYoutube yt = NewUploader();
             SignIn(yt, "eve@example.org", "pw");
-            server.Accounts.Remove(eve);
+            server.RemoveAccount(eve);
             Assert.Equal(fsUploadResult.UPLOADING, yt.Upload(new UploadItem(StandIns.File("c.avi", 1000), true), true));
             Assert.True(done.WaitOne(20000));
             Assert.Equal(new[] { "Upload fail" }, completed);
