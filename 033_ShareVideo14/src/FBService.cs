@@ -37,9 +37,8 @@ namespace ShareVideo14
             _dispatcher = oDispatcher;
         }
         /// <summary>
-        /// Replaces the current service. PhotoShow and WeGame leave theSvr null and return false;
-        /// IsLogined, Login, Logout, SignUp and the upload methods then throw
-        /// NullReferenceException.
+        /// Replaces the current service. ShareVideo and SharePhoto name no site, and PhotoShow and
+        /// WeGame have no uploader here: all four share to Facebook.
         /// </summary>
         public bool InitSvr(WhereToShare service)
         {
@@ -47,6 +46,10 @@ namespace ShareVideo14
 
             switch (service)
             {
+                case WhereToShare.ShareVideo:
+                case WhereToShare.SharePhoto:
+                case WhereToShare.ShareToPhotoShow:
+                case WhereToShare.ShareToWeGame:
                 case WhereToShare.ShareToFacebook:
                     _fb = new ShareAPI.UploadToFacebook(null, new ShareAPI.UploadTo.CompleteCallback(UploadFiles_Callback));
                     break;
@@ -56,11 +59,6 @@ namespace ShareVideo14
                     break;
                 case WhereToShare.ShareToGPlus:
                     _fb = new ShareAPI.UploadToGplus(null, new ShareAPI.UploadTo.CompleteCallback(UploadFiles_Callback));
-                    break;
-                case WhereToShare.ShareToPhotoShow:
-                    break;
-
-                case WhereToShare.ShareToWeGame:
                     break;
             }
 
@@ -325,23 +323,16 @@ namespace ShareVideo14
         }
 
         /// <summary>
-        /// Completion is forwarded only when there is a listener and a file list was set. It is
-        /// invoked synchronously on the dispatcher; with no dispatcher the notification is dropped.
+        /// Each completion is counted. It is forwarded, once every listed file has completed, only
+        /// when there is a listener and a file list was set. It is invoked synchronously on the
+        /// dispatcher; with no dispatcher the notification is dropped.
         /// </summary>
         private void UploadFiles_Callback(string strStatus)
         {
+            int nCompleted = System.Threading.Interlocked.Increment(ref _upload_files);
             if ((null != fsUploadCompleted) && HasUploadedFiles)
             {
-                if (UploadedFiles.Count == 0)
-                {
-					if (null != _dispatcher)
-						{
-							_dispatcher.Invoke(
-								new UploadFilesToFacebookCompletedDelegate( 
-										this.dispatch_to_application), (object[])null);
-						}
-                }
-                else if (null != _dispatcher)
+                if (nCompleted >= UploadedFiles.Count && null != _dispatcher)
                 {
                     _dispatcher.Invoke(
                         new UploadFilesToFacebookCompletedDelegate(
@@ -367,6 +358,14 @@ namespace ShareVideo14
         }
 
         private int _upload_files;
+
+        /// <summary>
+        /// Files completed since the last upload started; the published message shows it.
+        /// </summary>
+        public int UploadedFilesCount
+        {
+            get { return _upload_files; }
+        }
         private IList<string> _files;
         private TranscodingHandlerData _TransCodingHandler = null;
         private bool _bUseTranscodeHandler = false;

@@ -247,8 +247,8 @@ namespace ShareVideo14
                 {
                     UploadFinishedPage ufp = new UploadFinishedPage();
                     ufp.Owner = owner;
-                    ufp.DescptionMessage = IsVideoShare ? Properties.Resources.fs_Video_Published
-                                                        : Properties.Resources.fs_Photo_Published;
+                    ufp.DescptionMessage = string.Format(IsVideoShare ? Properties.Resources.fs_Video_Published
+                                                        : Properties.Resources.fs_Photo_Published, FBService.Instance.UploadedFilesCount);
                     ufp.UploadingVideo = IsVideoShare;
                     ufp.ShowDialog();
                 }

@@ -28,7 +28,7 @@ public class LaunchShareFileToFaceBookClass : ILaunchShareFileToFaceBook
         TranscodeFormat format;
 
         format = new TranscodeFormat();
-        format.format = MediaFormatEnum.VIDEO_FORMAT_WINDOWS_MEDIA;
+        format.format = MediaFormatEnum.MFE_WMV;
 
         ITranscoderHost oHtr = null;
 
@@ -54,7 +54,7 @@ public class LaunchShareFileToFaceBookClass : ILaunchShareFileToFaceBook
     }
 
     /// <summary>
-    /// An empty or null name leaves any earlier UploadedFiles in place.
+    /// An empty or null name opens the window with no file listed.
     /// </summary>
     public void ShareFile(string file, bool isVideo, IntPtr hwndParent, WhereToShare iWhereToShare)
     {
@@ -63,7 +63,6 @@ public class LaunchShareFileToFaceBookClass : ILaunchShareFileToFaceBook
         {
             lstFiles = new List<string>();
             lstFiles.Add(file);
-            FBService.Instance.UploadedFiles = lstFiles;
         }
         LaunchWindow(isVideo, hwndParent, iWhereToShare, lstFiles,null);
     }
@@ -83,11 +82,10 @@ public class LaunchShareFileToFaceBookClass : ILaunchShareFileToFaceBook
         if (hwndParent != IntPtr.Zero)
         {
             System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(window);
-            Win32API.SetParent(helper.Handle, hwndParent);
+            Win32API.SetParent(helper.EnsureHandle(), hwndParent);
         }
 
-        // Singleton state is only overwritten when something is supplied, so files and transcoder
-        // from an earlier launch persist. UseTranscodeHandler is never reset to false here.
+        // Window2 has started a fresh FBService; its content is built on Loaded, after this.
         if (null != files && files.Count > 0)
         {
             FBService.Instance.UploadedFiles = files;

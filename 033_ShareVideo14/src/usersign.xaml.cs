@@ -162,6 +162,8 @@ namespace ShareVideo14
                 {
                     localDelegate = fsSignIn;
                     lp = new SignParameters();
+                    // After signing in, files or a project the host handed over open step 2.
+                    lp.JumpToNextStep = true;
                 }
                 else
                 {
@@ -264,8 +266,8 @@ namespace ShareVideo14
                             string txtTitle = fsSignForVideo ? ShareVideo14.Properties.Resources.fs_Title_ShareYourVideos : ShareVideo14.Properties.Resources.fs_Title_ShareYourPhotos;
                             string txtMsg = ShareVideo14.Properties.Resources.fs_No_Intnet_Connection;
 
-                            Window wAncestor = UtilFuncs.GetAncestorWindow(this);
-                            MessageBox.Show(wAncestor, txtMsg, txtTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
+                            Window wOwner = UtilFuncs.GetAncestorWindow(this);
+                            MessageBox.Show(wOwner, txtMsg, txtTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
                         }
                     }
                     catch (Exception)
