@@ -165,6 +165,7 @@ namespace PelvaNia
 
 					default:
 						UTrace.TraceOut.Error("No permission to launch, exiting.");
+						PromptUserNoPermission();
 						this.Shutdown();
 						return;
 				}                
@@ -238,6 +239,9 @@ namespace PelvaNia
 			Valletra.PluginFramework.PluginMgr.Current.PluginRegistryKey = @"Software\Valletra\ValletraCentral70\Plugins";
 			string appExecutablePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			Valletra.PluginFramework.PluginMgr.Current.PluginDirectory = Path.Combine(appExecutablePath, "Plugins");
+			// Plug-ins are loaded with LoadFile, so the assemblies they reference in the plug-in
+			// directory are not probed; they are resolved here.
+			AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 			// The program's own menu tasks and General options page (PluginMgr.xaml) come first.
 			PluginMgr.Current.AddPlugin( Current.Resources[ "PelvaNiaPlugin" ] as Plugin );
 			StandalonePluginDefinition spd = FindStandalonePluginDefinition();
@@ -420,6 +424,25 @@ namespace PelvaNia
 			this.SaveSettings();         
 
 			base.OnExit(e);
+		}
+
+		/// <summary>
+		/// An assembly already loaded under that name is handed back, so a plug-in shares the types
+		/// of the copy loaded from the plug-in directory; otherwise the name's .dll is loaded from
+		/// there, and with neither the result is null.
+		/// </summary>
+		private Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+		{
+			string name = new AssemblyName(args.Name).Name;
+			foreach (Assembly assy in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (String.Compare(assy.GetName().Name, name, true) == 0)
+				{
+					return assy;
+				}
+			}
+			string file = Path.Combine(PluginMgr.Current.PluginDirectory, name + ".dll");
+			return File.Exists(file) ? Assembly.LoadFile(file) : null;
 		}
 
 		private StandalonePluginDefinition FindStandalonePluginDefinition()

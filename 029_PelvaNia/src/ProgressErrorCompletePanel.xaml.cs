@@ -301,5 +301,18 @@ namespace PelvaNia {
         }
     }
 
+    /// <summary>
+    /// Shows an error button when its flag, given as the parameter, is among ErrorData.ErrorButtons.
+    /// </summary>
+    internal class ErrorButtonsToVisibilityConverter : IValueConverter {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
+            return (((ErrorButtons)value & (ErrorButtons)parameter) != 0) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) {
+            throw new System.Exception("ConvertBack should never be called.");
+        }
+    }
+
     #endregion
 }

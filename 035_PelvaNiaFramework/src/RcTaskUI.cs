@@ -19,7 +19,7 @@ namespace PelvaNia.Framework
         }
         /// <summary>
         /// Created on first read and never replaced, so bindings to it stay valid for the control's
-        /// life.
+        /// life. The host's panel executes its commands on CommandTarget, this screen.
         /// </summary>
         public ProgressInfo ProgressData
         {
@@ -28,6 +28,7 @@ namespace PelvaNia.Framework
                 if (_ProgressData == null)
                 {
                     _ProgressData = new ProgressInfo();
+                    _ProgressData.CommandTarget = this;
                 }
                 return _ProgressData;
             }
@@ -39,6 +40,7 @@ namespace PelvaNia.Framework
                 if (_CompleteData == null)
                 {
                     _CompleteData = new CompleteInfo();
+                    _CompleteData.CommandTarget = this;
                 }
                 return _CompleteData;
             }
@@ -51,6 +53,7 @@ namespace PelvaNia.Framework
                 if (_ErrorData == null)
                 {
                     _ErrorData = new ErrorInfo();
+                    _ErrorData.CommandTarget = this;
                 }
                 return _ErrorData;
             }
