@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Windows;
@@ -64,7 +63,6 @@ namespace RcData
             _BurnTask.OnCancelled += new TaskEventHandler(discTask_OnCancelled);
 
             MakeBootableButton.Visibility = MyPlugin.EnableBootableDisc ? Visibility.Visible : Visibility.Collapsed;
-            PropertyChanged += new PropertyChangedEventHandler(DataDiscTask_PropertyChanged);
 
             UpdateDiscTypeInfo();
             UpdateProject();
@@ -344,38 +342,23 @@ namespace RcData
 
         #endregion
 
-        #region Status panel
+        #region Host panel commands
 
         /// <summary>
-        /// The status panel covers the project while a burn runs, has ended or has failed.
+        /// The host panel's Done and error OK: back to the project.
         /// </summary>
-        private void DataDiscTask_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            if (e.PropertyName != "TaskUIState")
-                return;
-
-            TaskUIState state = TaskUIState;
-            StatusPanel.Visibility = (state == TaskUIState.Normal) ? Visibility.Collapsed : Visibility.Visible;
-            ProgressPanel.Visibility = (state == TaskUIState.Progress) ? Visibility.Visible : Visibility.Collapsed;
-            CompleteText.Visibility = (state == TaskUIState.Complete) ? Visibility.Visible : Visibility.Collapsed;
-            ErrorText.Visibility = (state == TaskUIState.Error || state == TaskUIState.ErrorAtStart) ? Visibility.Visible : Visibility.Collapsed;
-            StatusOKButton.Visibility = (state == TaskUIState.Progress) ? Visibility.Collapsed : Visibility.Visible;
-            StatusCancelButton.Visibility = (state == TaskUIState.Progress) ? Visibility.Visible : Visibility.Collapsed;
-        }
-
         private void StatusOK_Click(object sender, RoutedEventArgs e)
         {
             TaskUIState = TaskUIState.Normal;
         }
 
+        /// <summary>
+        /// The host panel's progress Cancel, run once the user has confirmed it there.
+        /// </summary>
         private void StatusCancel_Click(object sender, RoutedEventArgs e)
         {
-            if (MessageBoxWindow.Show(RxCertificates.ProductName, PelvaNia.Properties.Resources.RcsCancelConfirm,
-                MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
-            {
-                _CancelBurn = true;
-                _BurnTask.cancel();
-            }
+            _CancelBurn = true;
+            _BurnTask.cancel();
         }
 
         #endregion
