@@ -13,11 +13,6 @@ namespace PelvaNia.Tests.Share
         private string status;
         private readonly AutoResetEvent done = new AutoResetEvent(false);
 
-        public FacebookTests()
-        {
-            StandIns.LetImageSourceLoad();
-        }
-
         private UploadToFacebook SignedIn()
         {
             Environment.SetEnvironmentVariable("FACEBOOK_STANDIN_DIR", account);
@@ -34,6 +29,11 @@ namespace PelvaNia.Tests.Share
 
         [Fact]
         public void PhotoGoesToAlbumNamedByTitleAndVideoIsStored()
+        {
+            StandIns.WithImageSourceOnly(() => new FacebookTests().PhotoAndVideo());
+        }
+
+        private void PhotoAndVideo()
         {
             UploadToFacebook fb = SignedIn();
             string photo = StandIns.File("dog.JPEG", 5000);
@@ -55,6 +55,11 @@ namespace PelvaNia.Tests.Share
 
         [Fact]
         public void VideoSizeCheckedAgainstPaddedServiceLimit()
+        {
+            StandIns.WithImageSourceOnly(() => new FacebookTests().VideoSize());
+        }
+
+        private void VideoSize()
         {
             Directory.CreateDirectory(account);
             File.WriteAllText(Path.Combine(account, "limits.txt"), "100000 600");

@@ -40,12 +40,30 @@ namespace PelvaNia.Tests.Share
 
         /// <summary>
         /// Mono has no WPF. UploadToFacebook's upload names fsAlbum, whose ImageSource property
-        /// needs that type's name to load, though no WPF code runs on the path. Where
-        /// PresentationCore cannot be found, an in-memory assembly holding only that type answers.
+        /// needs that type's name to load, though no WPF code runs on the path. The body runs in its
+        /// own AppDomain where, as PresentationCore cannot be found, an in-memory assembly holding
+        /// only that type answers; nothing outside that domain sees it. The body must not capture
+        /// state (it is serialized into the domain); a failure comes back as its text. The domain is
+        /// not unloaded: Mono aborts unloading a domain that holds a dynamic assembly.
         /// </summary>
-        public static void LetImageSourceLoad()
+        public static void WithImageSourceOnly(CrossAppDomainDelegate body)
+        {
+            AppDomain domain = AppDomain.CreateDomain("ImageSourceOnly", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("body", body);
+            domain.DoCallBack(RunWithImageSourceOnly);
+        }
+
+        private static void RunWithImageSourceOnly()
         {
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? ImageSourceOnly.Value : null;
+            try
+            {
+                ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("body"))();
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.ToString());
+            }
         }
 
         /// <summary>A new folder under the temp folder.</summary>
