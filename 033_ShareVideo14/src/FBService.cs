@@ -234,10 +234,10 @@ namespace ShareVideo14
                         else
                         {
                             fgp.UploadFile(file,
-                                          location,
+                                          null,
                                           strDesc,
                                           albumid,
-                                          null);
+                                          location);
                         }
                     }
                 }
