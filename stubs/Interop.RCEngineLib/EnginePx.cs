@@ -20,7 +20,6 @@ namespace RCEngineLib
     {
         static readonly object s_lock = new object();
         static List<DrivePx> s_drives;
-        static string s_discRoot;
         static SynchronizationContext s_context;
         static DriveEventHandler s_newMedia, s_noMedia, s_reading;
 
@@ -35,55 +34,38 @@ namespace RCEngineLib
         }
 
         /// <summary>
-        /// The folder that holds one folder per drive, in place of the discs. Set here, or by the
-        /// RCENGINE_DISC_ROOT environment variable; by default it lies under the temp folder.
+        /// The folder that holds one folder per drive, in place of the discs: the
+        /// RCENGINE_DISC_ROOT environment variable, by default a folder under the temp folder.
         /// </summary>
-        public static string DiscRoot
+        internal static string DiscRoot
         {
             get
             {
-                return s_discRoot ?? Environment.GetEnvironmentVariable("RCENGINE_DISC_ROOT")
+                return Environment.GetEnvironmentVariable("RCENGINE_DISC_ROOT")
                     ?? Path.Combine(Path.GetTempPath(), "RCEngineLib");
             }
-            set { s_discRoot = value; }
         }
 
-        /// <summary>
-        /// The number of virtual recorders (1 by default). Setting it puts in new drives, each
-        /// holding a blank CD-RW.
-        /// </summary>
-        public static int InstalledDrives
-        {
-            get { return Drives.Count; }
-            set
-            {
-                List<DrivePx> drives = new List<DrivePx>();
-                char letter = 'Z';
-                while (drives.Count < value && letter >= 'D')
-                {
-                    // Letters of real drives are left alone.
-                    if (!Directory.Exists(letter + ":\\"))
-                    {
-                        drives.Add(new DrivePx(drives.Count, letter + ":\\"));
-                    }
-                    letter--;
-                }
-                lock (s_lock)
-                {
-                    s_drives = drives;
-                }
-            }
-        }
-
+        /// <summary>One virtual recorder, holding a blank CD-RW, at the last letter no real drive uses.</summary>
         static List<DrivePx> Drives
         {
             get
             {
-                if (s_drives == null)
+                lock (s_lock)
                 {
-                    InstalledDrives = 1;
+                    if (s_drives == null)
+                    {
+                        s_drives = new List<DrivePx>();
+                        for (char letter = 'Z'; letter >= 'D' && s_drives.Count == 0; letter--)
+                        {
+                            if (!Directory.Exists(letter + ":\\"))
+                            {
+                                s_drives.Add(new DrivePx(0, letter + ":\\"));
+                            }
+                        }
+                    }
+                    return s_drives;
                 }
-                return s_drives;
             }
         }
 
@@ -217,7 +199,7 @@ namespace RCEngineLib
     }
 
     /// <summary>
-    /// A virtual recorder. It holds a disc (InsertDisc) whose content is the drive's folder; the
+    /// A virtual recorder. It holds a disc whose content is the drive's folder; the
     /// tray can be opened and closed, and a running task makes the drive busy.
     /// </summary>
     public class DrivePx : IDrivePx
@@ -250,7 +232,7 @@ namespace RCEngineLib
         }
 
         /// <summary>The folder that holds what is written on this drive's disc.</summary>
-        public string DiscFolder
+        internal string DiscFolder
         {
             get { return System.IO.Path.Combine(EnginePx.DiscRoot, Path.Substring(0, 1)); }
         }
@@ -312,17 +294,6 @@ namespace RCEngineLib
             {
                 EnginePx.RaiseMedia(this, true);
             }
-        }
-
-        /// <summary>Puts a disc (null for none) in the drive and closes the tray.</summary>
-        public void InsertDisc(DiscPx disc)
-        {
-            lock (_lock)
-            {
-                _disc = disc;
-                TrayState = TrayStateType.LoadableTrayStateType;
-            }
-            EnginePx.RaiseMedia(this, disc != null);
         }
 
         internal bool Reserve(string action)

@@ -48,9 +48,9 @@ namespace WMPLib
         {
             string ext = Path.GetExtension(path).ToLowerInvariant();
             IEnumerable<string> refs;
-            if (ext == ".m3u" || ext == ".m3u8")
+            if (ext == ".m3u")
             {
-                refs = File.ReadAllLines(path, ext == ".m3u8" ? Encoding.UTF8 : Encoding.Default)
+                refs = File.ReadAllLines(path, Encoding.Default)
                            .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"));
             }
             else if (ext == ".wpl" || ext == ".asx")

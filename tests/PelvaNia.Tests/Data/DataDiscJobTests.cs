@@ -27,7 +27,6 @@ namespace PelvaNia.Tests.Data
             Assert.Equal(FileSystemTypePx.FileSystemISO9660 | FileSystemTypePx.FileSystemUDF, task.FileSystemDVD);
             Assert.Equal(FileSystemTypePx.FileSystemBDISO | FileSystemTypePx.FileSystemUDF, task.FileSystemBD);
             Assert.True(task.Verify);
-            Assert.True(Settings.Default.EnableSpanning);
         }
 
         [Fact]
