@@ -27,10 +27,7 @@ namespace Valletra.PluginFramework
 			NotApplicable,
 			ProgramNotInstalled,
 			TaskState_Idle,
-			TaskState_Error,
-			Visible = Normal,
-			AVAILABLE = Normal,
-			UNAVAILABLE = Hidden
+			TaskState_Error
 		}
 
 		/// <summary>

@@ -1,13 +1,8 @@
 // Stand-in for the maker's licence and feature-certificate layer (PelvaNia.Framework.RxCertificates
 // in RxCertificates.dll). It answers as an install with no licence: launch permission is refused,
 // the product is not registered, every certificate flag reads false and the keys are empty.
-// Registering and checking for updates change nothing. Only a test's own call to
-// SetCertificateBool (internal, visible to PelvaNia.Tests alone) sets a flag.
-using System.Collections.Generic;
+// Registering and checking for updates change nothing.
 using System.Globalization;
-using System.Runtime.CompilerServices;
-
-[assembly: InternalsVisibleTo("PelvaNia.Tests")]
 
 namespace PelvaNia.Framework
 {
@@ -23,8 +18,6 @@ namespace PelvaNia.Framework
             Expired,
             NoLicense
         }
-
-        private static readonly Dictionary<string, bool> _Flags = new Dictionary<string, bool>();
 
         public static string ProductName
         {
@@ -101,27 +94,11 @@ namespace PelvaNia.Framework
 
         /// <summary>
         /// With no licence there is no certificate, so a flag reads false whatever default the
-        /// caller names, unless a test has set it.
+        /// caller names.
         /// </summary>
         public static bool GetCertificateBool(string name, bool defaultValue)
         {
-            lock (_Flags)
-            {
-                bool value;
-                return _Flags.TryGetValue(name, out value) && value;
-            }
-        }
-
-        /// <summary>
-        /// For tests only: sets one certificate flag (a GetCertificateBool name, or the name of one
-        /// of the flag properties above).
-        /// </summary>
-        internal static void SetCertificateBool(string name, bool value)
-        {
-            lock (_Flags)
-            {
-                _Flags[name] = value;
-            }
+            return false;
         }
     }
 }
