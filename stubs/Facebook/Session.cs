@@ -13,13 +13,8 @@ namespace Facebook.Schema.Enums
 {
     public enum ExtendedPermissions
     {
-        none,
         publish_stream,
-        publish_checkins,
-        photo_upload,
-        video_upload,
-        user_photos,
-        user_videos
+        publish_checkins
     }
 }
 
@@ -52,16 +47,12 @@ namespace Facebook.Schema
 
     public class video
     {
-        public long vid { get; set; }
         public string title { get; set; }
-        public string description { get; set; }
-        public string link { get; set; }
     }
 
     public class photo
     {
         public string pid { get; set; }
-        public string aid { get; set; }
         public string caption { get; set; }
         public string src { get; set; }
 
@@ -109,14 +100,10 @@ namespace Facebook.Session
     {
         public DesktopSession(string appKey, string sessionSecret, string sessionKey, bool permanent, List<ExtendedPermissions> permissions)
         {
-            ApplicationKey = appKey;
-            Permissions = permissions;
             Store = new AccountStore(Environment.GetEnvironmentVariable("FACEBOOK_STANDIN_DIR")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FacebookStandIn"));
         }
 
-        public string ApplicationKey { get; private set; }
-        public List<ExtendedPermissions> Permissions { get; private set; }
         public string SessionToken { get; internal set; }
         public long UserId { get; private set; }
         internal AccountStore Store { get; private set; }

@@ -138,7 +138,7 @@ namespace Facebook.Session
         {
             string dir = Path.Combine(AlbumsDir, aid);
             string file = Directory.GetFiles(dir, pid + ".*").First(f => !f.EndsWith(".txt"));
-            return new photo { pid = pid, aid = aid, caption = File.ReadAllText(Path.Combine(dir, pid + ".txt")), src = new Uri(file).AbsoluteUri };
+            return new photo { pid = pid, caption = File.ReadAllText(Path.Combine(dir, pid + ".txt")), src = new Uri(file).AbsoluteUri };
         }
 
         /// <summary>Photos of one album, or of all albums when aid is empty; pids, when given, filter them.</summary>
@@ -166,7 +166,7 @@ namespace Facebook.Session
             string id = NewId();
             File.WriteAllBytes(Path.Combine(VideosDir, id + extension), data);
             File.WriteAllLines(Path.Combine(VideosDir, id + ".txt"), new[] { title ?? "", description ?? "" });
-            return new video { vid = long.Parse(id.Substring(0, 17)), title = title, description = description, link = new Uri(Path.Combine(VideosDir, id + extension)).AbsoluteUri };
+            return new video { title = title };
         }
     }
 }

@@ -13,13 +13,9 @@ namespace Google.GData.Client
         public GDataCredentials(string username, string password)
         {
             Username = username;
-            Password = password;
         }
 
         public string Username { get; set; }
-        public string Password { get; set; }
-        /// <summary>A token obtained elsewhere; when empty the user name stands for it.</summary>
-        public string ClientToken { get; set; }
     }
 
     public static class ServiceNames
@@ -29,12 +25,6 @@ namespace Google.GData.Client
 
     public abstract class Authenticator
     {
-        protected Authenticator(string applicationName)
-        {
-            ApplicationName = applicationName;
-        }
-
-        public string ApplicationName { get; private set; }
         public string DeveloperKey { get; set; }
 
         /// <summary>Adds the sign-in and developer key headers to a request.</summary>
@@ -48,26 +38,22 @@ namespace Google.GData.Client
     }
 
     /// <summary>
-    /// Plain sign-in stand-in: it does not log in itself, it names the account (or a token set on
-    /// the credentials) in the GoogleLogin header.
+    /// Plain sign-in stand-in: it does not log in itself, it names the account in the GoogleLogin
+    /// header.
     /// </summary>
     public class ClientLoginAuthenticator : Authenticator
     {
         public ClientLoginAuthenticator(string applicationName, string serviceName, GDataCredentials credentials)
-            : base(applicationName)
         {
-            ServiceName = serviceName;
             Credentials = credentials;
         }
 
-        public string ServiceName { get; private set; }
         public GDataCredentials Credentials { get; private set; }
 
         public override void ApplyAuthenticationToRequest(HttpWebRequest request)
         {
             base.ApplyAuthenticationToRequest(request);
-            string token = string.IsNullOrEmpty(Credentials.ClientToken) ? Credentials.Username : Credentials.ClientToken;
-            request.Headers.Add("Authorization", "GoogleLogin auth=" + token);
+            request.Headers.Add("Authorization", "GoogleLogin auth=" + Credentials.Username);
         }
     }
 

@@ -28,14 +28,6 @@ namespace Google.GData.YouTube
 {
     public class YouTubeService : AsyncDataHandler
     {
-        public YouTubeService(string applicationName, string developerKey)
-        {
-            ApplicationName = applicationName;
-            DeveloperKey = developerKey;
-        }
-
-        public string ApplicationName { get; private set; }
-        public string DeveloperKey { get; private set; }
     }
 
     public class YouTubeEntry : AtomEntry
@@ -96,7 +88,7 @@ namespace Google.YouTube
         public YouTubeRequest(YouTubeRequestSettings settings)
         {
             Settings = settings;
-            Service = new YouTubeService(settings.AppName, settings.DeveloperKey);
+            Service = new YouTubeService();
         }
 
         public YouTubeRequestSettings Settings { get; private set; }

@@ -55,10 +55,9 @@ namespace GoogleWebServices
         public string ContentType;
         public byte[] Data;
         public string Entry;
-        public int Chunks;
     }
 
-    public class LocalGoogleServer : IDisposable
+    public class LocalGoogleServer
     {
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
         private readonly HttpListener listener = new HttpListener();
@@ -131,11 +130,6 @@ namespace GoogleWebServices
             {
                 accessTokens.Remove(token);
             }
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
         }
 
         private string NewId()
@@ -312,7 +306,6 @@ namespace GoogleWebServices
             }
 
             Buffer.BlockCopy(r.Body, 0, m.Data, (int)first, r.Body.Length);
-            m.Chunks++;
             long end = first + r.Body.Length;
             if (end < m.Data.Length)
             {
@@ -346,24 +339,13 @@ namespace GoogleWebServices
             }
 
             string contentType = r.Headers["Content-Type"] ?? "";
-            if (r.Method == "GET")
+            if (r.Method == "GET" && album == null)
             {
                 StringBuilder sb = new StringBuilder("<feed" + ns + ">");
-                if (album == null)
+                foreach (Album x in a.Albums)
                 {
-                    sb.Append("<gphoto:quotalimit>1073741824</gphoto:quotalimit><gphoto:quotacurrent>" + a.Albums.Sum(x => x.Items.Sum(i => (long)i.Data.Length)) + "</gphoto:quotacurrent>");
-                    foreach (Album x in a.Albums)
-                    {
-                        string cover = x.Items.Count > 0 ? BaseUrl + "media/" + x.Items[0].Id : BaseUrl + "media/blank";
-                        sb.Append("<entry><title>" + Esc(x.Title) + "</title><gphoto:id>" + x.Id + "</gphoto:id><gphoto:numphotos>" + x.Items.Count + "</gphoto:numphotos><media:group><media:thumbnail url='" + cover + "'/></media:group></entry>");
-                    }
-                }
-                else
-                {
-                    foreach (Media m in album.Items)
-                    {
-                        sb.Append(m.Entry);
-                    }
+                    string cover = x.Items.Count > 0 ? BaseUrl + "media/" + x.Items[0].Id : BaseUrl + "media/blank";
+                    sb.Append("<entry><title>" + Esc(x.Title) + "</title><gphoto:id>" + x.Id + "</gphoto:id><gphoto:numphotos>" + x.Items.Count + "</gphoto:numphotos><media:group><media:thumbnail url='" + cover + "'/></media:group></entry>");
                 }
 
                 Reply(ctx, 200, "application/atom+xml", sb + "</feed>");

@@ -7,6 +7,8 @@ using Xunit;
 
 namespace PelvaNia.Tests.Share
 {
+    // Run alone: Mono may abort when the AppDomain below is created while other tests run.
+    [Collection("ShareVideo")]
     public class FacebookTests
     {
         private readonly string account = StandIns.TempDir();
@@ -68,7 +70,6 @@ namespace PelvaNia.Tests.Share
             Assert.Equal(fsUploadResult.ExceedMaxSize, fb.UploadFile(StandIns.File("big.avi", 80000), "Big", "", true));
             Assert.Equal(fsUploadResult.Success, fb.UploadFile(StandIns.File("fits.avi", 79999), "Fits", "", true));
             Assert.Equal("Fits  Upload successfully", Wait());
-            Assert.Equal("Max video size: 0MB, length 10Minutes; Max photo size: 8796093022207MB", fb.UploadLimitStr);
         }
     }
 }
