@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
+using Google.GData.Client;
+using Google.YouTube;
 using GoogleWebServices;
+using ShareAPI;
+using Xunit;
 
 namespace PelvaNia.Tests.Share
 {
@@ -63,6 +68,22 @@ namespace PelvaNia.Tests.Share
             catch (Exception e)
             {
                 throw new Exception(e.ToString());
+            }
+        }
+
+        /// <summary>
+        /// What Login does once its (WPF) ClientLogin dialog got a token from GetUserToken.
+        /// </summary>
+        public static void SignInToYouTube(UploadToYoutube yt, string user, string password)
+        {
+            string token = yt.GetUserToken(user, password);
+            Assert.NotNull(token);
+            ClientLoginAuthenticator auth = new ClientLoginAuthenticator("test", ServiceNames.YouTube, new GDataCredentials(user, password));
+            auth.DeveloperKey = "dev-key";
+            foreach (var field in new Dictionary<string, object> { { "mToken", token }, { "mUser", user }, { "youTubeAuthenticator", auth },
+                { "mRequest", new YouTubeRequest(new YouTubeRequestSettings("test", "dev-key", user, password)) } })
+            {
+                typeof(UploadToYoutube).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(yt, field.Value);
             }
         }
 

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
-using Google.GData.Client;
-using Google.YouTube;
 using GoogleWebServices;
 using ShareAPI;
 using Xunit;
@@ -23,22 +20,6 @@ namespace PelvaNia.Tests.Share
             return new UploadToYoutube((s, p) => { lock (progress) progress.Add(p); }, s => { completed.Add(s); done.Set(); });
         }
 
-        /// <summary>
-        /// What Login does once its (WPF) ClientLogin dialog got a token from GetUserToken.
-        /// </summary>
-        private static void SignIn(UploadToYoutube yt, string user, string password)
-        {
-            string token = yt.GetUserToken(user, password);
-            Assert.NotNull(token);
-            ClientLoginAuthenticator auth = new ClientLoginAuthenticator("test", ServiceNames.YouTube, new GDataCredentials(user, password));
-            auth.DeveloperKey = "dev-key";
-            foreach (var field in new Dictionary<string, object> { { "mToken", token }, { "mUser", user }, { "youTubeAuthenticator", auth },
-                { "mRequest", new YouTubeRequest(new YouTubeRequestSettings("test", "dev-key", user, password)) } })
-            {
-                typeof(UploadToYoutube).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(yt, field.Value);
-            }
-        }
-
         [Fact]
         public void SignInAndChunkedUploadWithProgress()
         {
@@ -46,7 +27,7 @@ namespace PelvaNia.Tests.Share
             UploadToYoutube yt = NewUploader();
             Assert.Null(yt.GetUserToken("dana@example.org", "wrong"));
             Assert.False(yt.IsLogined());
-            SignIn(yt, "dana@example.org", "secret&1");
+            StandIns.SignInToYouTube(yt, "dana@example.org", "secret&1");
             Assert.True(yt.IsLogined());
             Assert.Equal("dana@example.org", yt.UserName);
 
@@ -70,7 +51,7 @@ namespace PelvaNia.Tests.Share
         {
             Account eve = server.AddAccount("eve@example.org", "pw", "Eve");
             UploadToYoutube yt = NewUploader();
-            SignIn(yt, "eve@example.org", "pw");
+            StandIns.SignInToYouTube(yt, "eve@example.org", "pw");
             server.RemoveAccount(eve);
             Assert.Equal(fsUploadResult.UPLOADING, yt.Upload(new UploadItem(StandIns.File("c.avi", 1000), true), true));
             Assert.True(done.WaitOne(20000));

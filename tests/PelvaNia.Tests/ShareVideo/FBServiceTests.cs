@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
-using Google.GData.Client;
-using Google.YouTube;
 using GoogleWebServices;
 using PelvaNia.Tests.Share;
 using ShareAPI;
@@ -52,26 +48,13 @@ namespace PelvaNia.Tests.ShareVideo
             return account;
         }
 
-        /// <summary>What YouTube's Login does once its (WPF) ClientLogin dialog got a token.</summary>
-        private static void SignInToYouTube(UploadToYoutube yt, string user, string password)
-        {
-            string token = yt.GetUserToken(user, password);
-            ClientLoginAuthenticator auth = new ClientLoginAuthenticator("test", ServiceNames.YouTube, new GDataCredentials(user, password));
-            auth.DeveloperKey = "dev-key";
-            foreach (var field in new Dictionary<string, object> { { "mToken", token }, { "mUser", user }, { "youTubeAuthenticator", auth },
-                { "mRequest", new YouTubeRequest(new YouTubeRequestSettings("test", "dev-key", user, password)) } })
-            {
-                typeof(UploadToYoutube).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(yt, field.Value);
-            }
-        }
-
         [Fact]
         public void TranscodedVideoIsHandedToTheUpload()
         {
             Account account = StandIns.Server.AddAccount("video.host@example.org", "pw", "Video host");
             TestTranscoderHost transcoder = new TestTranscoderHost(3600, 5000);
             FBService svc = Start(WhereToShare.ShareToYouTube, transcoder);
-            SignInToYouTube((UploadToYoutube)svc.theSvr, "video.host@example.org", "pw");
+            StandIns.SignInToYouTube((UploadToYoutube)svc.theSvr, "video.host@example.org", "pw");
 
             Assert.Equal(fsUploadResult.OK, svc.UploadVideoFile(ue));
             Assert.True(SpinWait.SpinUntil(() => svc.UploadedFilesCount == 1, 20000));
