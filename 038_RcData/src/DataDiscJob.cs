@@ -56,7 +56,7 @@ namespace RcData
 
         /// <summary>
         /// KB a file, or a folder with all it holds, takes on a disc: each file is rounded up to
-        /// whole 2 KB sectors.
+        /// whole 2 KB sectors. A source that is gone takes none; the burn names it.
         /// </summary>
         internal static long ItemKB(string path)
         {
@@ -65,6 +65,10 @@ namespace RcData
                 return (new FileInfo(path).Length + 2047) / 2048 * 2;
             }
             long kb = 0;
+            if (!Directory.Exists(path))
+            {
+                return kb;
+            }
             foreach (string file in Directory.GetFiles(path, "*", SearchOption.AllDirectories))
             {
                 kb += ItemKB(file);

@@ -255,7 +255,12 @@ namespace RcData
             _CancelBurn = false;
             _BurnTask.ClearItems();
             foreach (string path in _Discs[_Job / _Copies])
-                _BurnTask.AddItem(Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar)), path, _BurnTask.ItemCount);
+            {
+                string name = Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar));
+                // A source gone since it was added stays listed, so the engine's file check names it (discTask_OnFileError).
+                if (_BurnTask.AddItem(name, path, _BurnTask.ItemCount) == ProjectResultType.ProjectResultType_FileNotFound)
+                    _BurnTask.fileContainer.AddFile(path, "\\" + name);
+            }
             _BurnTask.BootImage = (_Job / _Copies == 0) ? _BootImage : null;
             _BurnTask.VolumeLabel = DiscTaskHelper.TrimBadVolumeNameChars(DateTime.Now.ToString("yyyy-MM-dd"));
 

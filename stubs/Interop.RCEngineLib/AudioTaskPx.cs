@@ -310,6 +310,11 @@ namespace RCEngineLib
             {
                 return ProjectResultType.FILE_NOT_FOUND;
             }
+            if (track.Length == 0)
+            {
+                // The engine reads the length from the file when the caller gives none.
+                track.Length = (int)CheckAudioFileLength(track.FilePath);
+            }
             return track.Length > 0 ? ProjectResultType.OK : ProjectResultType.INCORRECT_FORMAT;
         }
 

@@ -1,6 +1,9 @@
 using System.IO;
+using System.Text;
 using PelvaNia.Framework;
+using RCEngineLib;
 using RcAudio;
+using Valletra.RCPlugin.RcBurnSupport;
 using Xunit;
 
 namespace PelvaNia.Tests.Audio
@@ -8,15 +11,27 @@ namespace PelvaNia.Tests.Audio
     /// <summary>The audio CD and jukebox projects, as the tasks save them and read them back, and the album record.</summary>
     public class ProjectTests
     {
-        [Fact]
-        public void AudioCdProjectIsWrittenAndReadBack()
+        /// <summary>One second of silent CD audio: 44.1 kHz, 16-bit stereo PCM, 75 frames long.</summary>
+        static void WriteWave(string path)
         {
-            var saved = new AudioCDProjectInfo { Version = 1, AlbumTitle = "Album", AlbumPerformer = "Band", AlbumComposer = "Writer", AlbumUPC = "0123456789012" };
-            saved.Files.AddItem(new AudioCDSaveFileInfo(@"C:\Music\a.wav", "Intro", "Band", "Writer", "USABC1234567", 2));
-            saved.Files.AddItem(new AudioCDSaveFileInfo(@"C:\Music\b.wav", "Outro", "", "", "", 0));
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + 176400); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16); w.Write((short)1); w.Write((short)2); w.Write(44100); w.Write(176400); w.Write((short)4); w.Write((short)16);
+                w.Write(Encoding.ASCII.GetBytes("data")); w.Write(176400); w.Write(new byte[176400]);
+            }
+        }
+
+        [Fact]
+        public void AReopenedAudioCdProjectKeepsItsTracksAndTheirLengths()
+        {
+            string wave = Path.GetTempFileName();
             string file = Path.GetTempFileName();
             try
             {
+                WriteWave(wave);
+                var saved = new AudioCDProjectInfo { Version = 1, AlbumTitle = "Album", AlbumPerformer = "Band", AlbumComposer = "Writer", AlbumUPC = "0123456789012" };
+                saved.Files.AddItem(new AudioCDSaveFileInfo(wave, "Intro", "Band", "Writer", "USABC1234567", 2));
                 Assert.True(RcProjectFile.ProjectSaveFile(file, "10253C4C-229D-4c87-8D1D-169EFDFED869", saved).Valid);
                 ProjectFileInfo loaded = RcProjectFile.ProjectLoadFile(file);
                 AudioCDProjectInfo info = loaded.GetDataObject<AudioCDProjectInfo>();
@@ -24,15 +39,20 @@ namespace PelvaNia.Tests.Audio
                 Assert.True(info.Valid);
                 Assert.Equal("10253C4C-229D-4c87-8D1D-169EFDFED869", loaded.TaskKey);
                 Assert.Equal(new[] { "Album", "Band", "Writer", "0123456789012" }, new[] { info.AlbumTitle, info.AlbumPerformer, info.AlbumComposer, info.AlbumUPC });
-                Assert.Equal(2, info.Files.Items.Length);
-                var first = (AudioCDSaveFileInfo)info.Files.Items[0];
-                Assert.Equal(new object[] { @"C:\Music\a.wav", "Intro", "Band", "Writer", "USABC1234567", 2 },
+                var first = (AudioCDSaveFileInfo)Assert.Single(info.Files.Items);
+                Assert.Equal(new object[] { wave, "Intro", "Band", "Writer", "USABC1234567", 2 },
                              new object[] { first.SourcePath, first.TrackTitle, first.TrackPerformer, first.TrackComposer, first.ISRC, first.Pregap });
-                Assert.Equal("Outro", ((AudioCDSaveFileInfo)info.Files.Items[1]).TrackTitle);
+
+                // AudioCDTask's File > Open hands the engine each track with only its file and pregap.
+                AudioTaskPx task = new AudioTaskPxClass();
+                TrackPx track = new TrackPxClass { FilePath = first.SourcePath, Pregap = (int)DiscTaskHelper.SecondsToSectors(first.Pregap) };
+                Assert.Equal(ProjectResultType.OK, task.AddTrack(track));
+                Assert.Equal(75, task.GetTrack(0).Length);
             }
             finally
             {
                 File.Delete(file);
+                File.Delete(wave);
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using RCEngineLib;
 using RcData;
 using RcData.Properties;
@@ -13,6 +14,7 @@ namespace PelvaNia.Tests.Data
     /// a spanned project into discs. The settings are the plugin's one shared instance, so each test
     /// puts back what it changes.
     /// </summary>
+    [Collection("RCEngine drive")]
     public class DataDiscJobTests
     {
         [Fact]
@@ -92,6 +94,27 @@ namespace PelvaNia.Tests.Data
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void ASourceGoneBeforeTheBurnReachesTheFileErrorPrompt()
+        {
+            string gone = Path.Combine(Path.GetTempPath(), "RcDataGone" + Guid.NewGuid().ToString("N"));
+            Assert.Equal(new[] { gone }, Assert.Single(DataDiscJob.SplitIntoDiscs(new[] { gone }, 8)));
+
+            // StartJob lists it as the engine takes a source it cannot find; the burn's file check
+            // then raises OnFileError, which the task answers with its prompt.
+            PlaylistTaskPx task = new PlaylistTaskPxClass();
+            Assert.Equal(ProjectResultType.ProjectResultType_FileNotFound, task.AddItem("gone", gone, 0));
+            task.fileContainer.AddFile(gone, "\\gone");
+            task.drive = new EnginePxClass().get_drive(0);
+            string reported = null;
+            ManualResetEvent ended = new ManualResetEvent(false);
+            task.OnFileError += (FileErrorType reason, FileInfoPx file, out bool cancel) => { reported = file.SourcePath; cancel = true; };
+            task.OnEnd += () => ended.Set();
+            Assert.Equal(ProjectResultType.OK, task.Start(StartDiscTaskType.StartDiscTask_OneStep));
+            Assert.True(ended.WaitOne(20000));
+            Assert.Equal(gone, reported);
         }
 
         static string Write(string path, int bytes)
