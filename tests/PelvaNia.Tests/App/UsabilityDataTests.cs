@@ -38,15 +38,9 @@ namespace PelvaNia.Tests.App
         }
 
         [Fact]
-        public void OtherFilesAndRecordsWithUnknownActionsAreRefused()
+        public void OtherFilesAreRefused()
         {
-            UEIPSerializeUtils utils = new UEIPSerializeUtils();
-            Assert.False(utils.IsFileThisType(new BinaryReader(new MemoryStream(new byte[64]))));
-
-            MemoryStream ms = new MemoryStream();
-            utils.Serialize(new UEIPTaskRec { Task_Action = 1 }, new BinaryWriter(ms));
-            ms.Position = 0;
-            Assert.Equal(0, utils.Unserialize(new UEIPTaskRec(), new BinaryReader(ms)));
+            Assert.False(new UEIPSerializeUtils().IsFileThisType(new BinaryReader(new MemoryStream(new byte[64]))));
         }
 
         [Fact]

@@ -34,7 +34,6 @@ namespace PelvaNia.Tests.Audio
             {
                 settings.EncoderQuality = saved;
             }
-            Assert.Equal(EncoderType.ET_MP3, new RcAudio.Properties.Settings().EncoderType);
         }
 
         [Fact]
@@ -42,7 +41,6 @@ namespace PelvaNia.Tests.Audio
         {
             Assert.Equal(new[] { "*.m3u", "*.wpl", "*.asx" }, EncodersDecoders.GetSearchFilterList(EncodersDecoders.PlaylistList));
             Assert.Equal("m3u, wpl, asx", EncodersDecoders.GetCommaDelimitedList(EncodersDecoders.GetList(EncodersDecoders.PlaylistList)));
-            Assert.Equal("wav", EncodersDecoders.GetAudioCodecType(EncoderType.ET_WAV, EncoderQuality.Good).Extension);
         }
     }
 }

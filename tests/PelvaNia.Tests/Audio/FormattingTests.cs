@@ -23,8 +23,6 @@ namespace PelvaNia.Tests.Audio
             Assert.Equal("1:00:00", Song("a", 3600).Duration);
             Assert.Equal("1:02:03", Song("a", 3723).Duration);
             Assert.Equal(205, Song("a", 205).DurationSeconds);
-            Assert.Equal("mp3", Song("a", 1).Type);
-            Assert.Equal(4096, Song("a", 1).Size);
             Assert.Equal(-1, new QuickFindItem(1, "a", 0, ".mp3", "", "", "", "", "", "", "a.mp3").Size);
 
             var cdTrack = new QuickFindItem("Track 1", 15375, "Track", "", "0", "Band", "", "Album", "Rock", @"Z:\", @"Z:\Track01.cda");

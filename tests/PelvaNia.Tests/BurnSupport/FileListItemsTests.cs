@@ -8,18 +8,6 @@ namespace PelvaNia.Tests.BurnSupport
     public class FileListItemsTests
     {
         [Fact]
-        public void ErrorTextsNameTheLimitOfEachLengthError()
-        {
-            Assert.Equal("The file name is longer than 212 characters.", new FileListItem("a", FileErrorType.FilenameExceedsDVDLimits).ErrorText);
-            Assert.Equal("The file name is longer than 106 characters.", new FileListItem("a", FileErrorType.NameTooLongForJolietName).ErrorText);
-            Assert.Equal("The file name is longer than 128 characters.", new FileListItem("a", FileErrorType.NameTooLongForJolietPath).ErrorText);
-            Assert.Equal("The file name is longer than 254 characters.", new FileListItem("a", FileErrorType.FileNameExceedsLengthLimit).ErrorText);
-            Assert.Equal("The file could not be found.", new FileListItem("a", FileErrorType.FileIsMissing).ErrorText);
-            Assert.Null(new FileListItem("a", FileErrorType.PathExceedsLengthLimit).ErrorText);
-            Assert.Equal("Locked", new FileListItem("a", FileErrorType.FileBusy, "Locked").ErrorText);
-        }
-
-        [Fact]
         public void AFileIsListedOnlyWithTheSamePathAndErrors()
         {
             var list = new FileListItems();

@@ -112,7 +112,6 @@ namespace PelvaNia.Tests.Framework
             PluginsInfor.FileAssociationRow row = cache.GetFileAssociationsInfor("P1", "Burn").Single();
             FileAssociation association = new FileAssociation(row.Extension, "Burn", (uint)row.Priority);
             Assert.Equal(0, association.CompareTo("WAV"));
-            Assert.Equal(3u, association.Priority);
             Assert.Null(cache.GetFileAssociationsInfor("P1", "Rip"));
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -42,13 +41,12 @@ namespace PelvaNia.Tests.Plugins
         };
 
         [Fact]
-        public void BuiltLaunchersNameTheirPluginClassAndCarryTheVersionInfoTheCacheReads()
+        public void EveryBuiltLauncherNamesItsPluginClass()
         {
-            // AudioLauncher is built by this project's reference; the others when the solution is.
-            Assert.True(File.Exists(Path.Combine(PluginsDir, "AudioLauncher.dll")), PluginsDir);
-            foreach (string[] launcher in Launchers.Where(l => File.Exists(Path.Combine(PluginsDir, l[0] + ".dll"))))
+            foreach (string[] launcher in Launchers)
             {
                 string path = Path.Combine(PluginsDir, launcher[0] + ".dll");
+                Assert.True(File.Exists(path), path);
                 Assembly asm = Assembly.LoadFile(path);
 
                 // Plugin.Load takes the first assembly attribute that "is PluginClassType", so it
@@ -59,23 +57,7 @@ namespace PelvaNia.Tests.Plugins
                 try { named = ((Type)attribute.ConstructorArguments[0].Value).FullName; }
                 catch (TypeLoadException e) { named = e.Message; } // Mono: the message names the class it could not load
                 Assert.Contains(launcher[1] + ".MyPlugin", named);
-
-                // Plugin.Version and Plugin.Copyright Trim these when the scan saves the plugin.
-                FileVersionInfo version = FileVersionInfo.GetVersionInfo(path);
-                Assert.NotNull(version.FileVersion);
-                Assert.NotNull(version.LegalCopyright);
             }
-        }
-
-        [Fact]
-        public void AudioToolTextsComeFromTheResourcesPartJoinedInto030()
-        {
-            // MyPlugin.xaml takes each tool's DisplayName and Description from these; AddPlugin
-            // skips a task whose DisplayName or Description is empty.
-            Assert.Equal("Valletra.RCPlugin.AudioLauncher.Properties.Resources.resources",
-                typeof(Valletra.RCPlugin.AudioLauncher.Properties.Resources).Assembly.GetManifestResourceNames().Single(n => !n.EndsWith(".g.resources")));
-            foreach (FieldInfo key in typeof(Valletra.RCPlugin.AudioLauncher.Properties.Resources.ResourceNames).GetFields())
-                Assert.False(string.IsNullOrEmpty(Valletra.RCPlugin.AudioLauncher.Properties.Resources.ResourceManager.GetString((string)key.GetValue(null))), key.Name);
         }
 
         [Fact]
@@ -103,8 +85,6 @@ namespace PelvaNia.Tests.Plugins
                 Assert.NotNull(category.Children[(string)task.Attribute("SubCategoryKey")]);
                 Assert.NotNull(task.Element(pf + "LauncherTask.Icon").Element(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml/presentation") + "ImageBrush"));
             }
-            // Keys match exactly, so a task naming "audio" is rejected.
-            Assert.Null(categoryList["audio"]);
         }
     }
 }

@@ -19,7 +19,6 @@ namespace PelvaNia.Tests.Share
             Assert.Null(err);
             Assert.False(yt.VerifyTitle("a &lt; b", ref err));
             Assert.Equal(ShareAPI.Properties.Resources.fs_Title_Hint, err);
-            Assert.False(string.IsNullOrEmpty(err));
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace PelvaNia.Tests.ShareVideo
             Assert.Equal(fsUploadResult.OK, svc.UploadVideoFile(ue));
             Assert.True(reported.WaitOne(20000));
             Assert.Equal(fsUploadResult.VideoTooBig, result);
-            Thread.Sleep(500);
+            Assert.True(tooBig.Completion.Join(20000));
             Assert.False(Directory.Exists(Path.Combine(account, "videos")));
             Assert.Equal(0, svc.UploadedFilesCount);
             Assert.Equal(fsUploadResult.OK, svc.PreUploadVideoFile(StandIns.File("fits.wmv", 79999)));

@@ -25,6 +25,7 @@ namespace PelvaNia.Tests.ShareVideo
         public TranscodeFormat Format;
         public bool Started;
         public string OutputPath;
+        public Thread Completion;
 
         public uint GetTranscodeMediaDuration() { return duration; }
 
@@ -39,7 +40,8 @@ namespace PelvaNia.Tests.ShareVideo
             byte[] data = new byte[outputSize];
             new Random(outputSize).NextBytes(data);
             File.WriteAllBytes(OutputPath, data);
-            new Thread(() => ((ITranscoderProgressHandler)progressPtr).Complete(OutputPath)).Start();
+            Completion = new Thread(() => ((ITranscoderProgressHandler)progressPtr).Complete(OutputPath));
+            Completion.Start();
         }
 
         public string GetProjectName() { return "Holiday"; }
