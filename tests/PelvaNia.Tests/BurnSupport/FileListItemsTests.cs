@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PelvaNia.Tests.BurnSupport
 {
-    /// <summary>The error texts of files that cannot go on a disc, and the check for a file already listed.</summary>
+    /// <summary>The check for a file already listed among those that cannot go on a disc.</summary>
     public class FileListItemsTests
     {
         [Fact]
