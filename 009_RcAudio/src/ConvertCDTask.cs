@@ -352,9 +352,10 @@ namespace RcAudio
             RCEngineLib.EncoderType encoderType = Properties.Settings.Default.EncoderType;
             RCEngineLib.EncoderQuality encoderQuality = (RCEngineLib.EncoderQuality)Properties.Settings.Default.EncoderQuality;
             // The type the options page shows: the saved one when it is listed, otherwise the last one listed.
-            if (EncodersDecoders.GetEncoderInfo(encoderType, (encoderQuality & RCEngineLib.EncoderQuality.VBR) == RCEngineLib.EncoderQuality.VBR) == null && EncodersDecoders.EncoderList.Length > 0)
+            CodecInfo[] encoders = EncodersDecoders.EncoderList;
+            if (EncodersDecoders.GetEncoderInfo(encoderType, (encoderQuality & RCEngineLib.EncoderQuality.VBR) == RCEngineLib.EncoderQuality.VBR) == null && encoders.Length > 0)
             {
-                encoderType = EncodersDecoders.EncoderList[EncodersDecoders.EncoderList.Length - 1].EncoderType;
+                encoderType = encoders[encoders.Length - 1].EncoderType;
             }
             string extension = EncodersDecoders.GetEncoderTypeExtension(encoderType);
             foreach (ConvertTrackInfoItem cur in this.TrackList.Items)

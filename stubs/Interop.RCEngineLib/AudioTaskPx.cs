@@ -107,6 +107,11 @@ namespace RCEngineLib
             {
                 return ProjectResultType.MC_FULL_PROJECTISFULL;
             }
+            if (track.Length == 0)
+            {
+                // The engine reads the length from the file when the caller gives none.
+                track.Length = (int)CheckAudioFileLength(track.FilePath);
+            }
             ProjectResultType result = CheckTrack(track);
             if (result == ProjectResultType.OK)
             {
@@ -309,11 +314,6 @@ namespace RCEngineLib
             if (path == null || !File.Exists(path))
             {
                 return ProjectResultType.FILE_NOT_FOUND;
-            }
-            if (track.Length == 0)
-            {
-                // The engine reads the length from the file when the caller gives none.
-                track.Length = (int)CheckAudioFileLength(track.FilePath);
             }
             return track.Length > 0 ? ProjectResultType.OK : ProjectResultType.INCORRECT_FORMAT;
         }
