@@ -119,7 +119,7 @@ namespace ShareAPI
             {
                 PicasaAccount account = gplusAction.CurrentPicasaAccount;
 
-                return account.NickName; 
+                return account != null ? account.NickName : string.Empty; 
             }
         }
 
