@@ -403,9 +403,8 @@ namespace ShareAPI
         {
             FileInfo fileInfo = new FileInfo(file);
             string ext = fileInfo.Extension;
-            // A plain substring test against the whole filter text, including the descriptions,
-            // rather than a match on each pattern.
-            return VideoFilter.Contains(ext.ToLower());
+            // Matches the extension against each pattern of the filter text.
+            return !string.IsNullOrEmpty(ext) && VideoFilter.Split('|', ';').Any(p => p.Trim() == "*" + ext.ToLower());
         }
 
         /// <summary>
@@ -417,7 +416,7 @@ namespace ShareAPI
         {
             FileInfo fileInfo = new FileInfo(file);
             string ext = fileInfo.Extension;
-            return PhotoFilter.Contains(ext.ToLower());
+            return !string.IsNullOrEmpty(ext) && PhotoFilter.Split('|', ';').Any(p => p.Trim() == "*" + ext.ToLower());
         }
 
         /// <summary>
