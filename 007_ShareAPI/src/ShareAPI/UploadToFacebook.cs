@@ -465,7 +465,7 @@ namespace ShareAPI
         /// <returns></returns>
         public fsUploadResult UploadFile(string fileName, string title, string desc, string strAlbumID, bool isAsync, bool bIsNewAlbum, string location)
         {
-            fsUploadResult uploadRst = fsUploadResult.Success;
+            fsUploadResult uploadRst = fsUploadResult.Fail;
             FileInfo fileInfo = new FileInfo(fileName);
             // If the file does not exist or sign-in fails, status keeps this text and nothing is
             // uploaded.
@@ -473,6 +473,7 @@ namespace ShareAPI
             if (fileInfo.Exists && Login())
             {
                 status = "Uploading";
+                uploadRst = fsUploadResult.Success;
                 // Any extension that GetFileType does not list comes back as qt, which IsVideo
                 // treats as a video.
                 FileType fileType = GetFileType(fileInfo.Extension);
@@ -882,10 +883,17 @@ namespace ShareAPI
                             pids.Add(oAlbum.cover_photo);
                             // Only the cover photo's id is requested, so the first returned entry
                             // is used as the small cover image.
-                            IList<Facebook.Schema.photo> dataList = service.Api.Photos.Get(string.Empty, oFsAlbum.AlbumID, pids);
-                            if (dataList != null)
+                            try
                             {
-                                oFsAlbum.Conver = WinFormImageAndWPFImageSourceConverter.ToImageSource(dataList[0].picture_small);
+                                IList<Facebook.Schema.photo> dataList = service.Api.Photos.Get(string.Empty, oFsAlbum.AlbumID, pids);
+                                if (dataList != null && dataList.Count > 0)
+                                {
+                                    oFsAlbum.Conver = WinFormImageAndWPFImageSourceConverter.ToImageSource(dataList[0].picture_small);
+                                }
+                            }
+                            catch (Exception exception)
+                            {
+                                Trace.WriteLine(exception.Message);
                             }
                         }
                     }

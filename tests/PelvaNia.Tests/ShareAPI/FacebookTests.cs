@@ -43,6 +43,7 @@ namespace PelvaNia.Tests.Share
             Assert.Equal("Pets  Upload successfully", Wait());
             Assert.Equal(fsUploadResult.Success, fb.UploadFile(photo, "pets", "", "", true, false, ""));
             Wait();
+            Assert.Equal(fsUploadResult.Fail, fb.UploadFile(Path.Combine(account, "gone.jpg"), "Pets", "", "", true, false, ""));
 
             string album = Directory.GetDirectories(Path.Combine(account, "albums")).Single();
             Assert.Equal(new[] { "Pets", "Home", "my pets", "normal" }, File.ReadAllLines(Path.Combine(album, "album.txt")).Take(4));
