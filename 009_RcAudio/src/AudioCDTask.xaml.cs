@@ -2031,7 +2031,7 @@ namespace RcAudio
 			}
 			else
 			{
-				QuickFindCtrl._AddFromLibrary.IsEnabled = true;
+				Dispatcher.Invoke(DispatcherPriority.Normal, new EnableControlsDelegate(delegate { QuickFindCtrl._AddFromLibrary.IsEnabled = true; }));
 			}
 
 			if (playlistQFItems.Count > 0)
