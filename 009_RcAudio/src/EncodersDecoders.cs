@@ -406,12 +406,13 @@ namespace RcAudio
         {
             get
             {
-                // DecoderList is read three times here; each read takes the mutex again, and may
-                // return null when engine task creation fails.
-                int arrayLength = DecoderList.Length + PlaylistList.Length;
+                // DecoderList is read once here; it may return null when engine task creation
+                // fails, in which case only the playlist types are returned.
+                CodecInfo[] decoders = DecoderList ?? new CodecInfo[0];
+                int arrayLength = decoders.Length + PlaylistList.Length;
                 CodecInfo[] retval = new CodecInfo[arrayLength];
-                System.Array.Copy(DecoderList, retval, DecoderList.Length);
-                System.Array.Copy(PlaylistList, 0, retval, DecoderList.Length, PlaylistList.Length);
+                System.Array.Copy(decoders, retval, decoders.Length);
+                System.Array.Copy(PlaylistList, 0, retval, decoders.Length, PlaylistList.Length);
                 return retval;
             }
         }
