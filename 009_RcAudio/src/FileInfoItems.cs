@@ -221,11 +221,13 @@ namespace RcAudio {
                 OnContainerBusyBegin();
             }
 
-            // The playlist is swapped first and the displayed list is then moved, keeping both
-            // orders in step; Move throws if either index is outside the displayed list.
+            // The playlist is swapped first and the same two displayed items are then swapped,
+            // keeping both orders in step; this throws if either index is outside the displayed list.
             _PlaylistTask.SwapItems(iItemA, iItemB);
 
-            _DisplayedFiles.Move(iItemA, iItemB);
+            FileInfoItem tmpItem = _DisplayedFiles[iItemA];
+            _DisplayedFiles[iItemA] = _DisplayedFiles[iItemB];
+            _DisplayedFiles[iItemB] = tmpItem;
 
             if (OnContainerBusyEnd != null) {
                 OnContainerBusyEnd();
