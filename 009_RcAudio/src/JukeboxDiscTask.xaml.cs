@@ -908,7 +908,11 @@ namespace RcAudio
 
             // The drive must be lockable before any extra files are created or the engine is
             // started.
-            if (CommonBurnDlg.TryLockPath(_CurDiskTask.drive, this) == false) return;
+            if (CommonBurnDlg.TryLockPath(_CurDiskTask.drive, this) == false)
+            {
+                EnableControls();
+                return;
+            }
 
             Busy = true;
             _FilesInError.Clear();
@@ -1818,9 +1822,16 @@ namespace RcAudio
                         // Reads the media path back from the task, because a name clash may have
                         // renamed the folder (for example "Rock (2)"). The files inside must go
                         // under the name the task actually stored.
-                        fullMediaPath = _PlaylistTask.GetItem(startingIndex + dirDisplacement).MediaPath;
+                        if (String.IsNullOrEmpty(_FileItems.CurrentMediaPath) || _FileItems.CurrentMediaPath == "\\")
+                        {
+                            fullMediaPath = _PlaylistTask.GetItem(startingIndex + dirDisplacement).MediaPath;
 
-                        dirDisplacement++;
+                            dirDisplacement++;
+                        }
+                        else
+                        {
+                            fullMediaPath = Path.Combine(_FileItems.CurrentMediaPath, directoryName) + Path.DirectorySeparatorChar;
+                        }
 
                         // Handle items in the 'directory'
                         List<string> filesInDirectory = new List<string>();
@@ -1870,9 +1881,9 @@ namespace RcAudio
             {
                 if (Directory.Exists(addedFiles[i]))
                 {
-                    // The position is ItemCount + i. Because i is decremented after each removal,
-                    // directories found in one call can receive the same target index.
-                    _AddFolderToPlaylistTask(mediaPath, addedFiles[i], (_PlaylistTask.ItemCount + i));
+                    // The position is ItemCount, so each directory is appended after the items
+                    // already in the task.
+                    _AddFolderToPlaylistTask(mediaPath, addedFiles[i], _PlaylistTask.ItemCount);
 
                     // Remove entry from file list
                     for (int j = i; j < (addedFiles.Length - 1); j++)
@@ -1928,7 +1939,7 @@ namespace RcAudio
                 GetSystemTimeAsFileTime(out lpFileTime);
                 FileTimeToLocalFileTime(ref lpFileTime, out lpLocalFileTime);
 
-                _PlaylistTask.fileContainer.AddFolder(mediaPath, 
+                _PlaylistTask.fileContainer.AddFolder(Path.Combine(mediaPath, folderName), 
                     (int)FileAttributes.Directory,
                     lpLocalFileTime.dwLowDateTime, lpLocalFileTime.dwHighDateTime);
             }
