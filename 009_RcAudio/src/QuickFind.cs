@@ -384,6 +384,7 @@ namespace RcAudio
             _AddFromLibrary.IsEnabled = false;
             _SearchText.Text = string.Empty;
             _WrapperQuickFindCollection.UnderlyingCollection.Clear();
+            _WrapperQuickFindPlaylistCollection.UnderlyingCollection.Clear();
             _ListViewQuickFind.ItemsSource = null;
 
             ISearchService searchService = PluginMgr.Current.ServiceList["RcSearch"].GetService(typeof(RCSearchService)) as ISearchService;
@@ -437,9 +438,9 @@ namespace RcAudio
                     {
                         if (_DriveLetterSelected == d.Path)
                         {
-                            // Assumes drive entries follow the library entries starting at
-                            // QFS_Count, as built by _UpdateQuickFindDrives.
-                            _QuickFindViewCombo.SelectedIndex = (int)QuickFindSelectionTypes.QFS_Count + drives.IndexOf(d);
+                            // Maps the drive position to its combo entry, which depends on
+                            // whether the library entries are present.
+                            _SelectQFDrive(drives.IndexOf(d));
                             return;
                         }
                     }
@@ -1166,8 +1167,9 @@ namespace RcAudio
                         files.Add(string.Format("{0}{1}{2}", DIR_BEGIN_TAG, System.IO.Path.GetFileNameWithoutExtension(item.Filename), DIR_BEGIN_TAG1));
 
                         ObservableCollection<object> plafiles = ParsePlaylist(item.Filename);
-                        for (int t = 0; t < plafiles.Count; t++)
-                            files.Add(((QuickFindItem)plafiles[t]).Filename);
+                        if (plafiles != null)
+                            for (int t = 0; t < plafiles.Count; t++)
+                                files.Add(((QuickFindItem)plafiles[t]).Filename);
 
                         files.Add(DIR_END_TAG);
                     }
@@ -1265,7 +1267,8 @@ namespace RcAudio
             // With no running search service the combo holds only drive entries, so any selection
             // counts as a drive. Otherwise drive entries start at index QFS_Count, after the
             // library views.
-            if (searchService == null || !searchService.IsStarted() || _QuickFindViewCombo.SelectedIndex >= (int)QuickFindSelectionTypes.QFS_Count)
+            if (_QuickFindViewCombo.SelectedIndex >= 0 &&
+                (searchService == null || !searchService.IsStarted() || _QuickFindViewCombo.SelectedIndex >= (int)QuickFindSelectionTypes.QFS_Count))
                 return true;
             return false;
         }
