@@ -166,9 +166,12 @@ namespace RcAudio
                  // The group is found by comparing the text of its name with the header's Name.
                  while (itor.MoveNext())
                  {
-                     group = (CollectionViewGroup)itor.Current;
-                     if (rootQuickFindItemHolder.Name.Equals(group.Name.ToString()))
+                     CollectionViewGroup candidate = (CollectionViewGroup)itor.Current;
+                     if (rootQuickFindItemHolder.Name.Equals(candidate.Name.ToString()))
+                     {
+                         group = candidate;
                          break;
+                     }
                  }
 
                  // check if the items inside this group need to be
@@ -178,12 +181,14 @@ namespace RcAudio
                  {
                      // The handler's collection replaces the group's own items and is keyed by the
                      // header's Filename. Its elements are cast to QuickFindItem below.
-                     custItor = OnPrePopulateSubQuickFindItemHolder(rootQuickFindItemHolder.Filename).GetEnumerator();
+                     // A playlist that fails to parse comes back as null and adds no rows.
+                     ObservableCollection<Object> custItems = OnPrePopulateSubQuickFindItemHolder(rootQuickFindItemHolder.Filename);
+                     custItor = custItems != null ? custItems.GetEnumerator() : null;
                  }
                  else
                  {
                      // set to group item enumerator
-                     custItor = ((CollectionViewGroup)itor.Current).Items.GetEnumerator();
+                     custItor = group != null ? group.Items.GetEnumerator() : null;
                  }
 
                  // Each insert goes right after the previous one, so the items keep their order
