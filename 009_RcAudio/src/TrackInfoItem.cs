@@ -79,14 +79,15 @@ namespace RcAudio
                 if (_track != null)
                 {
                     // An empty title falls back to the file name without its folder and extension;
-                    // a name with no dot makes LastIndexOf return -1 and Substring throw.
+                    // a name with no dot is shown whole.
                     if (_track.title.Length > 0)
                     {
                         return _track.title;
                     }
 
                     String fileName = _track.FilePath.Substring(_track.FilePath.LastIndexOf(@"\") + 1);
-                    return fileName.Substring(0, fileName.LastIndexOf("."));
+                    int dotIndex = fileName.LastIndexOf(".");
+                    return (dotIndex >= 0) ? fileName.Substring(0, dotIndex) : fileName;
                 }
                 else if (_IsDirectory)
                 {
