@@ -108,7 +108,7 @@ namespace RcAudio
                 // Compares the whole attribute set, so only a path whose sole attribute is
                 // Directory is skipped; a folder with other attributes set too goes on to
                 // _AddFile.
-                if (fsi.Attributes != FileAttributes.Directory)
+                if (!Directory.Exists(file) || fsi.Attributes != FileAttributes.Directory)
                 {
                     _AddFile(file, callingUIThread, out prjResult);
                     // Raised after every file so the size display follows a long import step by
