@@ -77,9 +77,9 @@ namespace RcAudio
                 // with the caret at 4 becomes "123" with the caret at 3.
                 numberCutOff = targetUPC.Text.Length - numberTextBuilder.Length;
                 targetUPC.Text = numberTextBuilder.ToString();
-                // If characters after the caret were removed this can go below zero, which the
-                // TextBox has to cope with.
-                targetUPC.CaretIndex = firstCaretIndex - numberCutOff;
+                // If characters after the caret were removed this can go below zero, so it is
+                // kept at zero or above.
+                targetUPC.CaretIndex = Math.Max(0, firstCaretIndex - numberCutOff);
             }
 
             if (targetUPC.Text.Length > 13)
