@@ -35,8 +35,7 @@ namespace ShareAPI
             // Unsynchronized lazy init; two threads calling together can each start a download.
             if(gList == null)
             {
-                gList = new List<Category>();
-                List<Category> list = gList;
+                List<Category> list = new List<Category>();
                 string url = Util.AppConfig.GetConfig("youtubeCategoriesUrl", "http://gdata.youtube.com/schemas/2007/categories.cat");
                 // The build language comes first; the UI culture is only used when it maps to
                 // nothing, and with no language the hl parameter is left off.
@@ -120,6 +119,7 @@ namespace ShareAPI
                     list.Add(new Category("Sports", ShareAPI.Properties.Resources.fs_cat_Sports));
                     list.Add(new Category("Travel", ShareAPI.Properties.Resources.fs_cat_Travel));
                 }
+                gList = list;
             }
             return gList;
         }
