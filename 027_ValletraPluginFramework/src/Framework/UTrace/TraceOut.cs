@@ -98,9 +98,9 @@ namespace Framework.UTrace
                 m_straComponent = component;
                 m_straMessage   = message;
                 // Byte count sent to the viewer: the 12-byte header, the 64-byte component field,
-                // the message characters and one terminator. For example, the message "abc" gives
-                // 12 + 64 + 3 + 1 = 80 bytes.
-                m_iSize         = 12 + UTraceSecrets.iSizeTraceComponentName + message.Length + 1;
+                // the message characters that fit in the message field and one terminator. For
+                // example, the message "abc" gives 12 + 64 + 3 + 1 = 80 bytes.
+                m_iSize         = 12 + UTraceSecrets.iSizeTraceComponentName + Math.Min(message.Length, UTraceSecrets.iSizeTraceMessage - 1) + 1;
                 m_iSignature    = UTraceSecrets.iSignature;
                 m_eTraceLevel   = (int) level;
             }
