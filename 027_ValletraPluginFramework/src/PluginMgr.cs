@@ -956,7 +956,7 @@ namespace Valletra.PluginFramework
               FileVersionInfo info = FileVersionInfo.GetVersionInfo(pluginFile);
               // Versions are compared case-insensitively after trimming the file's version string.
               // The first mismatch invalidates the whole cache.
-              if (string.Compare(info.FileVersion.Trim(), pluginVer, true) != 0)
+              if (string.Compare((info.FileVersion ?? string.Empty).Trim(), pluginVer, true) != 0)
               {
                 bIsValid = false;
                 break;
