@@ -359,7 +359,14 @@ namespace Valletra.PluginFramework
 		{
 			if (EnableWriteTrackingInfo)
 			{
-				WriteTrackingInfo();
+				try
+				{
+					WriteTrackingInfo();
+				}
+				catch (Exception ex)
+				{
+					Framework.UTrace.TraceOut.Error(ex);
+				}
 			}
 		}		
 
