@@ -188,7 +188,7 @@ namespace PelvaNia
         {
             // Ask the Plugin Manager to restore defaults
             // General Options is nestled as a child of RoxCentral which it cannot completely restore
-            if (_CallingTask.Key == "BADF3284-E91C-4557-B751-94723EDE959B")
+            if (_CallingTask != null && _CallingTask.Key == "BADF3284-E91C-4557-B751-94723EDE959B")
             {
                 // Ask to restore defaults
                 ApplicationBase app = System.Windows.Application.Current as ApplicationBase;
