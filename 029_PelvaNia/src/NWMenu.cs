@@ -141,6 +141,11 @@ namespace PelvaNia
         /// </summary>
         private void FilterTasks()
         {
+            if (_TasksViewSource == null || _TasksViewSource.View == null)
+            {
+                return;
+            }
+
             _TasksViewSource.View.Filter = delegate(Object item)
                                            {
                                                Task task = item as Task;
@@ -630,6 +635,11 @@ namespace PelvaNia
 
         private void menuTaskItem_Click(object sender, RoutedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
+
             NWMenuItem menuItem = sender as NWMenuItem;
 
             MenuTaskParameter parameter = menuItem.CommandParameter as MenuTaskParameter;
