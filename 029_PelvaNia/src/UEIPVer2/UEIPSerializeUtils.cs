@@ -436,7 +436,7 @@ namespace UEIPVer2
 
         public bool Equals(UEIPFileHdr rhs)
         {
-            return InternalCompare(rhs) == 0;
+            return !ReferenceEquals(rhs, null) && InternalCompare(rhs) == 0;
         }
 
         public override bool Equals(Object rhs)
@@ -585,7 +585,7 @@ namespace UEIPVer2
 
         public bool Equals(UEIPTaskRec rhs)
         {
-            return InternalCompare(rhs) == 0;
+            return !ReferenceEquals(rhs, null) && InternalCompare(rhs) == 0;
         }
 
         public override bool Equals(Object rhs)
