@@ -205,8 +205,8 @@ namespace ShareVideo14
 
         /// <summary>
         /// Only Facebook and G+ take photos; for other services this returns silently. Files come
-        /// from UploadedFiles. An exception on any file ends the loop and is swallowed, so later
-        /// files are skipped and the caller sees no error.
+        /// from UploadedFiles. An exception on any file ends the loop and reaches the caller, so
+        /// later files are skipped.
         /// </summary>
         public void UploadPhotoFiles(IList<string> files, string albumid, string strDesc, string location, bool bIsNewAlbum)
         {
@@ -217,34 +217,27 @@ namespace ShareVideo14
 
             _upload_files = 0;
 
-                try
+            foreach (string file in UploadedFiles)
+            {
+                if (null != fb)
                 {
-                    foreach (string file in UploadedFiles)
-                    {
-                        if (null != fb)
-                        {
-                            fb.UploadFile(file,
-                                          albumid,
-                                          strDesc,
-                                          albumid,
-                                          true,
-                                          bIsNewAlbum,
-                                          location);
-                        }
-                        else
-                        {
-                            fgp.UploadFile(file,
-                                          null,
-                                          strDesc,
-                                          albumid,
-                                          location);
-                        }
-                    }
+                    fb.UploadFile(file,
+                                  albumid,
+                                  strDesc,
+                                  albumid,
+                                  true,
+                                  bIsNewAlbum,
+                                  location);
                 }
-                catch (System.Exception)
+                else
                 {
-
+                    fgp.UploadFile(file,
+                                  null,
+                                  strDesc,
+                                  albumid,
+                                  location);
                 }
+            }
         }
 
         public delegate void PreUploadFileDelegate(ShareAPI.fsUploadResult ret);
@@ -299,7 +292,7 @@ namespace ShareVideo14
                     {
                         try
                         {
-                            System.IO.File.Delete(tranFilePath);
+                            System.IO.File.Delete(Instance.UploadedFiles[i]);
                         }
                         catch (System.Exception)
                         {
