@@ -378,9 +378,14 @@ namespace ShareVideo14
                                                         args.AlbumID, args.DescritionText,
                                                         args.LocationID, args.IsNewAlbum);
                 }
-                catch (Exception)
+                catch (Exception err)
                 {
                     FBService.Instance.fsUploadCompleted -= Instance_fsUploadCompleted;
+                    MessageBox.Show(err.Message, FBService.Instance.theSvrName, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    Uploading_Finished(null);
+                    ToggleToUploadingMode(true, this._photoPage);
+                    _currentStep = 2;
+                    tgbtStep2.RaiseEvent(new RoutedEventArgs(ToggleButton.ClickEvent));
                 }
             }
         }
@@ -419,11 +424,12 @@ namespace ShareVideo14
                             break;
                         default: break;
                     }
-                    // On a known failure no completion will come, so the completion handler is
-                    // removed; the pre-upload handler stays attached.
+                    // On a known failure no completion will come, so both handlers are
+                    // removed.
                     if ((fsUploadResult.ERR_NONE != ret) && !string.IsNullOrEmpty(strMsg))
                     {
                         FBService.Instance.fsUploadCompleted -= Instance_fsUploadCompleted;
+                        FBService.Instance.PreUploadFileEvent -= Instance_fsPreUpload;
                     }
                 }
                 catch (Exception err)
