@@ -33,7 +33,9 @@ namespace PelvaNia.Framework
 
         public FeaturedTasksList()
         {
-            InitializeComponent();
+            Initialize();
+
+            this.SizeChanged += new SizeChangedEventHandler(CategoryFrequentTasksList_SizeChanged);
         }
 
         /// <summary>
