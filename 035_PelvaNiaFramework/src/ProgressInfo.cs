@@ -110,7 +110,7 @@ namespace PelvaNia.Framework
                 }
                 // Speed is in hundredths: 250 shows "2.50x" and 175 shows "1.75x". Fractions of a
                 // hundredth are truncated.
-                return string.Format("{0:D}.{1:D}x", (int)(_CurrentSpeed / 100), (int)(_CurrentSpeed % 100)); 
+                return string.Format("{0:D}.{1:D2}x", (int)(_CurrentSpeed / 100), (int)(_CurrentSpeed % 100)); 
             }
         }
 
@@ -122,7 +122,7 @@ namespace PelvaNia.Framework
                 {
                     return string.Empty;
                 }
-                return string.Format("{0:D}.{1:D}x", (int)(_TargetSpeed / 100),(int)(_TargetSpeed % 100)); }
+                return string.Format("{0:D}.{1:D2}x", (int)(_TargetSpeed / 100),(int)(_TargetSpeed % 100)); }
         }
 
         private string _DriveText;
