@@ -14,9 +14,6 @@ namespace PelvaNia.Framework
     /// </summary>
     public partial class FeaturedTasksList : UserControl
     {
-        /// <summary>
-        /// FilterTasks caps the list with its own literal 3 rather than this constant.
-        /// </summary>
         private const int _FeaturedTasksNumber = 3;
         private const double _DefaultButtonWidth = 250;
         private const double _DefaultImageWidth = 60;
@@ -266,7 +263,7 @@ namespace PelvaNia.Framework
                         // pass, so fewer than three may appear.
                         if (parkedTask.State != Task.TaskState.Hidden && parkedTask.State != Task.TaskState.Disabled)
                         {// need to remove the hidden or disabled tasks
-                            int nMaxRange = keys.Length >= 3 ? 3 : keys.Length;
+                            int nMaxRange = keys.Length >= _FeaturedTasksNumber ? _FeaturedTasksNumber : keys.Length;
                             for (int i = 0; i < nMaxRange; ++i)
                             {
                                 if (parkedTask.Key == keys[i])
