@@ -1815,14 +1815,15 @@ namespace RcAudio
                         // A current media path of "\" stands for the disc root and is passed as
                         // empty. That sends _AddFolderToPlaylistTask down its top-level branch,
                         // which adds a playlist item and handles name collisions.
-                        _AddFolderToPlaylistTask((_FileItems.CurrentMediaPath == "\\") ? string.Empty : _FileItems.CurrentMediaPath, 
+                        string parentPath = (_FileItems.CurrentMediaPath == "\\") ? string.Empty : _FileItems.CurrentMediaPath;
+                        _AddFolderToPlaylistTask(parentPath, 
                             string.Format("\\{0}", directoryName), 
                             startingIndex + dirDisplacement);
 
                         // Reads the media path back from the task, because a name clash may have
                         // renamed the folder (for example "Rock (2)"). The files inside must go
                         // under the name the task actually stored.
-                        if (String.IsNullOrEmpty(_FileItems.CurrentMediaPath) || _FileItems.CurrentMediaPath == "\\")
+                        if (String.IsNullOrEmpty(parentPath))
                         {
                             fullMediaPath = _PlaylistTask.GetItem(startingIndex + dirDisplacement).MediaPath;
 
@@ -1830,7 +1831,7 @@ namespace RcAudio
                         }
                         else
                         {
-                            fullMediaPath = Path.Combine(_FileItems.CurrentMediaPath, directoryName) + Path.DirectorySeparatorChar;
+                            fullMediaPath = Path.Combine(parentPath, directoryName) + Path.DirectorySeparatorChar;
                         }
 
                         // Handle items in the 'directory'
