@@ -39,14 +39,11 @@ namespace PelvaNia.Framework
         /// Initialize must run before FilterTasks, which needs the view source. ActualWidth is
         /// still 0 before layout, so _OldWidth starts at 0 and ChangeButtonFace fills it in.
         /// </summary>
-        public FeaturedTasksList(Category cat)
+        public FeaturedTasksList(Category cat) : this()
         {
             _Category = cat;
-            Initialize();
             FilterTasks();
             _OldWidth = ActualWidth;
-
-            this.SizeChanged += new SizeChangedEventHandler(CategoryFrequentTasksList_SizeChanged);
         }
 
         public Category Category
