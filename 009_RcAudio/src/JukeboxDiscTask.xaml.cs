@@ -1078,9 +1078,9 @@ namespace RcAudio
             // would be left to write.
             if (_FilesInError.Count > 0)
             {
-                // _CheckFileListDlg returns true when the user answers Yes to stopping. With one
-                // item in the task, only a message box is shown and the burn goes on unless all
-                // items failed.
+                // _CheckFileListDlg returns true when the user does not answer Yes to continuing.
+                // With one item in the task, only a message box is shown and the burn goes on
+                // unless all items failed.
                 cancel = _CheckFileListDlg(_PlaylistTask.ItemCount, true);
 
                 // Because of how this dialog works there are times when the post dialog error check is not
@@ -2565,15 +2565,15 @@ namespace RcAudio
         /// <summary>
         /// Fills in readable text for some error codes, then reports the errors. With 0 or 1
         /// attempted adds, only the first error is shown in a message box. During a burn, the list
-        /// dialog asks whether to continue, and Yes returns true, meaning cancel. Otherwise the
-        /// list is shown for information only. Returns false except for that Yes.
+        /// dialog asks whether to continue, and any answer but Yes returns true, meaning cancel.
+        /// Otherwise the list is shown for information only.
         /// </summary>
         private bool _CheckFileListDlg(int numFilesAdding, bool burnAttempted)
         {
             bool bCancelAll = false;
-            String strError = string.Empty;
             foreach (FileListItem nextItem in _FilesInError)
             {
+                String strError = nextItem.ErrorText;
                 if (nextItem.Error == RCEngineLib.FileErrorType.FileErrorMediaPath)
                 {
                     strError = string.Format(RcAudio.Properties.Resources.ResourceManager.GetString("Audio_ErrorBadMediaPath"), SupportedAllFileTypesList);
@@ -2601,8 +2601,7 @@ namespace RcAudio
                     }
                     strError = string.Format(strError, SupportedAllFileTypesList);
                 }
-                // Codes not handled above keep the text of the previous item in the loop, or the
-                // text from when they were recorded if they are the first item.
+                // Codes not handled above keep the text from when they were recorded.
                 nextItem.ErrorText = strError;
             }
             
@@ -2619,7 +2618,7 @@ namespace RcAudio
                     sb.Append(" ");
                     sb.Append(PelvaNia.Properties.Resources.RcsContinue);
 
-                    bCancelAll = (FileListDlg.Show(sb.ToString(), _FilesInError, FileListDlgButtons.YesNo, String.Empty, true) == FileListDlgResult.Yes) ? true : false;
+                    bCancelAll = (FileListDlg.Show(sb.ToString(), _FilesInError, FileListDlgButtons.YesNo, String.Empty, true) != FileListDlgResult.Yes) ? true : false;
                 }
                 else
                 {
