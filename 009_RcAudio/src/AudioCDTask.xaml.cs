@@ -832,6 +832,8 @@ namespace RcAudio
 		private void CmdBindingErrorRetry_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			UTrace.TraceOut.Info("--Entering CmdBindingErrorRetry_Executed()");
+			_SrcTrackIndex = -1;
+			_DestTrackNumber = 0;
 			StartBurn();
 			UTrace.TraceOut.Info("--Leaving CmdBindingErrorRetry_Executed()");
 		}
@@ -1297,7 +1299,7 @@ namespace RcAudio
 			// Album text is read from the source disc only when the user has not entered any.
 			if (_AlbumInfo.IsEmpty)
 			{
-				PopulateAlbumInfo(_DriveList.GetSelectedDrive()[DiscInfoType.DiskInfoTrack], ref _AlbumInfo);
+				PopulateAlbumInfo(((DiscTaskPx)_ExtractTrackTask).drive[DiscInfoType.DiskInfoTrack], ref _AlbumInfo);
 			}
 			UTrace.TraceOut.Info("--Leaving extractDiscTask_OnEnd()");
 		}
@@ -2371,7 +2373,7 @@ namespace RcAudio
 				_DestTrackNumber++;
 			}
 			// CurrentFile is used as a 1-based index into DisplayedFiles. _DestTrackNumber goes up
-			// once each time CurrentFile changes. Burn_Click resets it to -1/0, so the first
+			// once each time CurrentFile changes. Burn_Click and Retry reset it to -1/0, so the first
 			// progress report shows track 1 of ValidTrackCount.
 			TrackInfoItem track = _TrackItems.DisplayedFiles[(int)fileNum - 1];
 			string trackName = track.DisplayName;
@@ -2824,7 +2826,12 @@ namespace RcAudio
 							trackInfo.Composer.CompareTo(Properties.Resources.AudioCD_MultipleValues) == 0 ? composerString : trackInfo.Composer);
 					}
 
-					track.ISRC = trackInfo.ISRC;
+					// With more than one track selected the ISRC box is disabled and empty, so
+					// each track keeps its own ISRC.
+					if (selectedTrackCount == 1)
+					{
+						track.ISRC = trackInfo.ISRC;
+					}
 					// The first track's gap is always forced back to 2 seconds, whatever was
 					// entered in the dialog.
 					if (FileBurnList.Items.IndexOf(selectedTracks.Current) == 0)
@@ -2883,7 +2890,7 @@ namespace RcAudio
 					trackInfo.Title = string.Empty;
 				}
 
-				if (string.IsNullOrEmpty(tpPerformer))
+				if (trackCount == 0)
 				{
 					tpPerformer = trackInfo.Performer;
 				}
@@ -2891,16 +2898,16 @@ namespace RcAudio
 				{
 					// When performers differ, the field shows the shared "multiple values" text.
 					// On OK, that text means each track keeps its own value.
-					trackInfo.Performer = Properties.Resources.AudioCD_MultipleValues;
+					tpPerformer = trackInfo.Performer = Properties.Resources.AudioCD_MultipleValues;
 				}
 
-				if (string.IsNullOrEmpty(tpComposer))
+				if (trackCount == 0)
 				{
 					tpComposer = trackInfo.Composer;
 				}
 				else if (tpComposer.CompareTo(trackInfo.Composer) != 0)
 				{
-					trackInfo.Composer = Properties.Resources.AudioCD_MultipleValues;
+					tpComposer = trackInfo.Composer = Properties.Resources.AudioCD_MultipleValues;
 				}
 
 				int trackPregapSeconds = (int)DiscTaskHelper.SectorsToSeconds(track.Pregap);
