@@ -406,12 +406,12 @@ namespace RcAudio
                 bool fReplacePauseTracks;
                 int TrackNum;
 
-                foreach (ConvertTrackInfoItem cur in this.TrackList.SelectedItems)
+                for (int i = 0; i < this._ExtractTask.TrackCount; i++)
                 {
-                    // The engine's track index is 0-based while TrackNumber is 1-based, hence the
-                    // minus one. The length reported for each track is summed as the space figure
-                    // shown in the not-enough-space message.
-                    this._ExtractTask.GetTrack(cur.TrackNumber - 1, out strPath, out TrackNum, out encType, out encQuality, out length, out fReplacePauseTracks);
+                    // GetTrack takes the position in the rip queue that RunJobCore filled. The
+                    // length reported for each queued track is summed as the space figure shown
+                    // in the not-enough-space message.
+                    this._ExtractTask.GetTrack(i, out strPath, out TrackNum, out encType, out encQuality, out length, out fReplacePauseTracks);
                     kbsNeed += length;
                 }
             }
