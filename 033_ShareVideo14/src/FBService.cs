@@ -205,8 +205,8 @@ namespace ShareVideo14
 
         /// <summary>
         /// Only Facebook and G+ take photos; for other services this returns silently. Files come
-        /// from UploadedFiles. An exception on any file ends the loop and reaches the caller, so
-        /// later files are skipped.
+        /// from UploadedFiles. An exception on any file, or a Facebook upload that cannot start,
+        /// ends the loop and reaches the caller as an exception, so later files are skipped.
         /// </summary>
         public void UploadPhotoFiles(IList<string> files, string albumid, string strDesc, string location, bool bIsNewAlbum)
         {
@@ -221,13 +221,16 @@ namespace ShareVideo14
             {
                 if (null != fb)
                 {
-                    fb.UploadFile(file,
+                    if (fb.UploadFile(file,
                                   albumid,
                                   strDesc,
                                   albumid,
                                   true,
                                   bIsNewAlbum,
-                                  location);
+                                  location) != ShareAPI.fsUploadResult.Success)
+                    {
+                        throw new Exception(Properties.Resources.fs_msg_facebook_failtoupload);
+                    }
                 }
                 else
                 {

@@ -97,5 +97,23 @@ namespace PelvaNia.Tests.ShareVideo
             // Missing file: no name, no upload.
             Assert.Equal(fsUploadResult.LocalFileNotExist, svc.UploadVideoFile((string)null, ue));
         }
+
+        [Fact]
+        public void FacebookPhotoThatCannotStartEndsTheUpload()
+        {
+            StandIns.WithImageSourceOnly(PhotoThatCannotStart);
+        }
+
+        private static void PhotoThatCannotStart()
+        {
+            string account = FacebookAccount();
+            FBService.Init();
+            FBService svc = FBService.Instance;
+            Assert.True(svc.InitSvr(WhereToShare.ShareToFacebook));
+            Assert.True(svc.Login());
+            svc.UploadedFiles = new[] { Path.Combine(account, "gone.jpg") }.ToList();
+
+            Assert.Throws<Exception>(() => svc.UploadPhotoFiles(svc.UploadedFiles, "Pets", "", "", true));
+        }
     }
 }
