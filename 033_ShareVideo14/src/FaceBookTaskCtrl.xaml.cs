@@ -384,6 +384,8 @@ namespace ShareVideo14
                     MessageBox.Show(err.Message, FBService.Instance.theSvrName, MessageBoxButton.OK, MessageBoxImage.Warning);
                     Uploading_Finished(null);
                     ToggleToUploadingMode(true, this._photoPage);
+                    this._photoPage.btDone.IsEnabled = true;
+                    this._photoPage.btCancel.IsEnabled = true;
                     _currentStep = 2;
                     tgbtStep2.RaiseEvent(new RoutedEventArgs(ToggleButton.ClickEvent));
                 }

@@ -238,8 +238,8 @@ namespace ShareVideo14
                     fsUEArg.AlbumID = (string)cboAlbum.SelectedValue;
                 }
 
-                // Both buttons are disabled before raising the event to block a second submit; in
-                // this page only PhotoFileInformation enables them again.
+                // Both buttons are disabled before raising the event to block a second submit;
+                // PhotoFileInformation, or the host after a failed upload, enables them again.
                 btDone.IsEnabled = false;
                 btCancel.IsEnabled = false;
 
