@@ -58,6 +58,9 @@ namespace Valletra.RCPlugin.RcHome
                 // Wire up main window size changed delegate
                 Functions.OnMainWindowSizeChanged += new Functions.MainWindowSizeChangedDelgate(mainWindow_OnMainWindowSizeChanged);
 
+                // Wire up application exit so the frequent task list is saved on the UI thread
+                Application.Current.Exit += new ExitEventHandler(Current_Exit);
+
                 // Restore previously saved frequent task list before filtering and sorting tasks
                 if (Settings.Default.FrequentTaskListSaved == null)
                 {
@@ -95,7 +98,7 @@ namespace Valletra.RCPlugin.RcHome
                 if (Settings.Default.FrequentTaskListSaved.Count == 0)
                 {
                     // Reached on first run or after a stale list was dropped. Otherwise the saved
-                    // list stays as loaded until finalization rewrites it.
+                    // list stays as loaded until exit rewrites it.
                     for (int i = 0; i < _TaskItems.Items.Count; i++)
                     {
                         Settings.Default.FrequentTaskListSaved.Add(((Task)_TaskItems.Items[i]).Key);
@@ -109,10 +112,10 @@ namespace Valletra.RCPlugin.RcHome
             }
         }
         /// <summary>
-        /// Runs when the garbage collector finalizes the page, so the save happens at no fixed
-        /// time. Keys are written in displayed order, which is the order restored next session.
+        /// Runs on the UI thread when the application exits. Keys are written in displayed order,
+        /// which is the order restored next session.
         /// </summary>
-        ~HomeGuideTask()
+        private void Current_Exit(object sender, ExitEventArgs e)
         {
             // Save state of frequent tasks
             Settings.Default.FrequentTaskListSaved.Clear();
@@ -182,8 +185,15 @@ namespace Valletra.RCPlugin.RcHome
         // event handler to resize frequent tasks widget when system task list adds or removes a task
         void TaskList_CollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Added or removed tasks change the filtered and sorted view, so the shown list is
-            // recomputed.
+            // The re-sort only adds and replaces buttons, so a removed task's button is taken out
+            // first; then the shown list is recomputed.
+            if (e.Action == NotifyCollectionChangedAction.Remove)
+            {
+                foreach (Task t in e.OldItems)
+                {
+                    _TaskItems.Items.Remove(t);
+                }
+            }
             SortAndFilterFrequentTasks();
         }
 
