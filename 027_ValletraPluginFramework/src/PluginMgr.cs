@@ -1949,6 +1949,11 @@ namespace Valletra.PluginFramework
             {
               if (string.Compare(oldPlugin.Key, reloadedPluginKey, false) == 0)
               {
+                // The old plugin's option tasks go with it, so AddPlugin does not list them twice.
+                foreach (OptionTask oldOption in oldPlugin.OptionItems)
+                {
+                  Current.OptionTaskList.Remove(oldOption);
+                }
                 Current.PluginList.Remove(oldPlugin);
                 UTrace.TraceOut.Info("Remove: Plugin ({0})", oldPlugin.ToString());
                 break;
